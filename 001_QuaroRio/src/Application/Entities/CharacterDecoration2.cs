@@ -1,0 +1,45 @@
+using UnityEngine;
+
+namespace QuaroRio.Application.Entities
+{
+  public class CharacterDecoration2 : Element
+  {
+    public ParticleSystem particleSystem;
+
+    protected override void OnStart()
+    {
+      base.OnStart();
+    }
+
+    protected override void OnCreate()
+    {
+      base.OnCreate();
+    }
+
+    protected override void OnDestroy()
+    {
+      base.OnDestroy();
+    }
+
+    public void OnSplash()
+    {
+      controller.environment.GetScheme();
+      // Min and max are the same scheme color, so the gradient yields one solid start color.
+      ParticleSystem.MinMaxGradient value = new ParticleSystem.MinMaxGradient();
+
+      var schemeCurrent = controller.environment.GetScheme();
+      value.colorMin = schemeCurrent.effect;
+      value.colorMax = controller.environment.GetScheme().effect;
+
+      var main = particleSystem.main;
+      main.startColor = value;
+
+      particleSystem.Play();
+    }
+
+    protected void OnParticleSystemStopped()
+    {
+      Destroy(true);
+    }
+  }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace QuaroRio.Platform
+{
+    public class Internal
+    {
+        
+    }
+}
