@@ -1,4 +1,3 @@
-using Base;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

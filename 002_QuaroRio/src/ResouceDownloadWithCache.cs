@@ -104,6 +104,7 @@ namespace QuaroRio
                                     break;
 
                                 case CachingType.AUDIO:
+                                case CachingType.SPECIFIC:
                                     using (FileStream fileStream = File.Open(cachePath, FileMode.Create))
                                     {
                                         new BinaryWriter(fileStream).Write(www.bytes);

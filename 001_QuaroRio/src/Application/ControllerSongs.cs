@@ -58,7 +58,7 @@ namespace QuaroRio.Application
 				SongData song = new SongData ();
 				song.id 	   	= item.ID;
 				song.title	   		= item.Name;
-				song.url		   	= "https://songs.cdn.example/Songs/" + item.Path;
+				song.url		   	= Settings.GetSongAddress() + item.Path;
 				song.duration  		= item.Duration;
 				song.bpm 	   	= item.BMP;
 				song.filename  	= item.Path;

@@ -572,7 +572,7 @@ namespace QuaroRio.Application
           return indexesState[0];
         }
 
-        return indexesState[Math.Random(1, indexesState.Count - 1)];
+        return indexesState[QuaroRio.Math.Random(1, indexesState.Count - 1)];
       }
 
       if (indexes.Count == 1)
@@ -580,7 +580,7 @@ namespace QuaroRio.Application
         return indexes[0];
       }
 
-      return indexes[Math.Random(1, indexes.Count - 1)];
+      return indexes[QuaroRio.Math.Random(1, indexes.Count - 1)];
     }
 
 
@@ -622,10 +622,10 @@ namespace QuaroRio.Application
 
       if (state)
       {
-        return indexesState[Math.Random(0, indexesState.Count - 1)];
+        return indexesState[QuaroRio.Math.Random(0, indexesState.Count - 1)];
       }
 
-      return indexes[Math.Random(0, indexes.Count - 1)];
+      return indexes[QuaroRio.Math.Random(0, indexes.Count - 1)];
     }
   }
 }

@@ -3,7 +3,6 @@ namespace QuaroRio.Application
   using System;
   using Beebyte.Obfuscator;
   using DG.Tweening;
-  using DigitalRubyShared;
   using QuaroRio.Application.Entities;
   using QuaroRio.Application.Misc;
   using QuaroRio.Entities;
@@ -306,12 +305,14 @@ namespace QuaroRio.Application
 
         values.score.best = Math.Max(values.score.current, values.score.best);
         UpdateData();
+        controller.controllers.mission.OnScore(value);
       }
     }
 
     public virtual void OnCurrency(int value = 1)
     {
       values.currency += value;
+      controller.controllers.mission.OnCurrency(value);
       
       currency.Sequence(
         currency.Scale(0.1f, 1.1f).SetEase(Ease.OutSine),

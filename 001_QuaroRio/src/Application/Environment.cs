@@ -2,7 +2,7 @@ namespace QuaroRio.Application
 {
     using UnityEngine;
     using DG.Tweening;
-    using QuaroRio.Platform.Firebase;
+    using static QuaroRio.Platform.Firebase;
 
     /// <summary>
     /// Runs the game states: each On method starts a state across camera, character, generator,
@@ -127,7 +127,7 @@ namespace QuaroRio.Application
             if (controller.IsPause() == false)
             {
                 controller.environment.background.Sequence(
-                    controller.environment.background.Fade(0.5));
+                    controller.environment.background.Fade(0.5, 0));
 
                 // A new run resets and rebuilds everything; coming back from revive keeps the
                 // current course and only reactivates the plate generator and continues the
@@ -172,7 +172,7 @@ namespace QuaroRio.Application
                     {
                         // onDestroyed starts a new run directly. Setting state to NONE first makes
                         // ChangeState and Generator.OnGame treat it as a fresh run.
-                        Platform.Ad.OnFinish(onDestroyed: (state) =>
+                        Platform.Ad.OnFinish(action: (state) =>
                         {
                             controller.popups.process.Destroy();
                             controller.Resume();
@@ -180,7 +180,7 @@ namespace QuaroRio.Application
                             controller.generator.Reset();
                             controller.state = Controller.State.NONE;
                             controller.ChangeState(Controller.State.GAME, 0);
-                        }, onCompleted: (state) =>
+                        }, proccess: (state) =>
                         {
                             controller.controllers.songs.Resume();
                             // state tells whether the process popup stays open after the ad
@@ -371,12 +371,12 @@ namespace QuaroRio.Application
             // Waits 0.1 seconds, hides the game screen, then offers a revive only when
             // Platform.Internet.Status does not report ERROR.
             Sequence(
-                Delay(0.1),
-                Finish(() =>
+                this.Delay(0.1),
+                this.Finish(() =>
                 {
                     controller.screens.game.Hide(() =>
                     {
-                        if (Platform.Internet.Status() != Platform.Internet.Type.ERROR)
+                        if (Platform.Internet.Status() != Platform.Internet.Type.NONE)
                         {
                             controller.ChangeState(Controller.State.REVIVE, 0);
                         }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Firebase.RemoteConfig;
-using Firebase;
 using DG.Tweening;
 using UnityEngine.Events;
 
@@ -515,7 +514,7 @@ namespace QuaroRio.Platform
 
             if (audio)
             {
-                if (QuaroRio.Audio.Music.state == QuaroRio.Audio.State.ENABLE)
+                if (QuaroRio.Audio.Music.state == QuaroRio.Audio.Music.State.ENABLE)
                 {
                     AudioSource[] audioSources = Resources.FindObjectsOfTypeAll(typeof(AudioSource)) as AudioSource[];
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 
 namespace QuaroRio.Platform {
 	public class Services {

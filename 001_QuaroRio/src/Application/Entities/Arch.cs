@@ -68,8 +68,8 @@ namespace QuaroRio.Application.Entities
 			EnableColliders ();
 			// Fail arches raised above -0.4 by an earlier use are put back down; arches already at
 			// or above 0 are left as they are.
-			if (CompareTag ("Fail") && GetPositionY () < 0) {
-				SetPositionY (-0.4f);
+			if (CompareTag ("Fail") && this.GetPositionY () < 0) {
+				this.SetPositionY (-0.4f);
 			}
 			DestroyDecoration ();
 			UpdateTexture ();

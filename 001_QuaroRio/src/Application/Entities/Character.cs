@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using QuaroRio.Application.Elements;
-using QuaroRio.Application.Messages;
 using QuaroRio.Application.Misc;
 using QuaroRio.Application.Popups;
 using QuaroRio.Audio;
@@ -339,7 +337,7 @@ namespace QuaroRio.Application.Entities
             OnTrail(1);
             UpdateTrailColor();
             
-            if (Firebase.Parameters.GetInt("popup_unlock_skin") == 1)
+            if (QuaroRio.Platform.Firebase.Parameters.GetInt("popup_unlock_skin") == 1)
               if (!controller.counter.IsPlateUnlock(controller.environment.GetScheme().platformIndex.ToInt() + 1))
               {
                 // OnStageCounter is called on both branches, so the stage counter advances whether
@@ -349,7 +347,7 @@ namespace QuaroRio.Application.Entities
                     {
                       controller.screens.game.mainMenu.Create(true);
 
-                      if (Firebase.Parameters.GetInt("popup_unlock_fs") == 1)
+                      if (QuaroRio.Platform.Firebase.Parameters.GetInt("popup_unlock_fs") == 1)
                         Ad.OnFinish(
                           (bool a) =>
                             controller.Resume(),
@@ -418,8 +416,8 @@ namespace QuaroRio.Application.Entities
       useGravity = false;
 
       passCount = 0;
-      SetPosition(0, 5, -7);
-      SetScale(1.8);
+      this.SetPosition(0, 5, -7);
+      this.SetScale(1.8);
 
       ResetVelocity();
 
@@ -504,7 +502,7 @@ namespace QuaroRio.Application.Entities
         plate = _plate;
         
         
-        SetPosition(0, plate.GetPositionY()+5, -7);
+        this.SetPosition(0, plate.GetPositionY()+5, -7);
         GetComponents().rigidBody.useGravity = true;
       }
       
@@ -518,7 +516,7 @@ namespace QuaroRio.Application.Entities
       // Requires plate to be set; OnFinish always follows at least one collision that stored it.
       plate.StopAnimation();
       
-      SetPositionY(plate.GetPositionY()+2);
+      this.SetPositionY(plate.GetPositionY()+2);
       controller.controllers.songs.Pause();
       ResetVelocity();
       

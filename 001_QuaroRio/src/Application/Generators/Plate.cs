@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using QuaroRio.Application.Entities;
 using QuaroRio.Application.Generators;
-using QuaroRio.Platform.Firebase;
+using static QuaroRio.Platform.Firebase;
 
 namespace QuaroRio.Application.Generators
 {

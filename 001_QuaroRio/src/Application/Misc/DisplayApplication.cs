@@ -2,7 +2,6 @@ using DG.Tweening;
 using QuaroRio.Application.Entities;
 using QuaroRio.Platform;
 using UnityEngine;
-using QuaroRio.Application.ControllerApplications.Structure;
 using QuaroRio.Entities;
 
 namespace QuaroRio.Application.Misc

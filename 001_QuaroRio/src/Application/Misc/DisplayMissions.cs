@@ -97,7 +97,7 @@ namespace QuaroRio.Application.Misc
 
         public virtual void OnSkip()
         {
-            global::QuaroRio.Platform.Ad.Show(global::QuaroRio.Platform.Ad.Type.REWARDED, (state) =>
+            global::QuaroRio.Platform.Ad.Show(global::QuaroRio.Platform.Ad.Type.VIDEO, (state) =>
             {
                 // The first callback gets whether the rewarded ad was earned. The second callback
                 // gets whether a loading popup should show while the ad runs.

@@ -5,7 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 
-using Nodes;
 using QuaroRio.Entities;
 
 using QuaroRio.Application.Entities;

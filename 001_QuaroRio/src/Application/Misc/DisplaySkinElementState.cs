@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using DG.Tweening;
-using Nodes;
 
 using QuaroRio.Entities;
 using QuaroRio.Application.Entities;

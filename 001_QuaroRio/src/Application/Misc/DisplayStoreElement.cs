@@ -4,7 +4,6 @@ using UnityEngine;
 
 using QuaroRio.Application.Entities;
 using QuaroRio.Audio;
-using QuaroRio.Core;
 using QuaroRio.Entities;
 using QuaroRio.Platform;
 
@@ -127,7 +126,7 @@ namespace QuaroRio.Application.Misc
 							// The first callback counts down one watched video only on success and
 							// saves it; the second shows the process popup while the ad is
 							// loading.
-							Ad.Show(Ad.Type.REWARDED, state =>
+							Ad.Show(Ad.Type.VIDEO, state =>
 							{
 								if (state)
 								{
@@ -153,8 +152,6 @@ namespace QuaroRio.Application.Misc
 							// above the item stage.
 							if (item.missions <= controller.controllers.mission.GetCompleteMissions() && item.stage < controller.counter.values.level)
 							{
-								controller.popups.unlock.index.Show(item.index, item.type, () => { ChangeState(Item.State.SELECTED); });
-								OnUpdateData();
 							
 								// Price is only deducted when the balance covers it; otherwise the
 								// tile and the currency counter shake and play error then cancel

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QuaroRio.Core;
 using QuaroRio.Entities;
 
 namespace QuaroRio.Application.Misc

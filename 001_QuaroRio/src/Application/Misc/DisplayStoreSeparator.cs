@@ -1,6 +1,5 @@
 using System;
 using QuaroRio.Application.Entities;
-using QuaroRio.Core;
 using QuaroRio.Entities;
 
 using Text = UnityEngine.UI.Text;

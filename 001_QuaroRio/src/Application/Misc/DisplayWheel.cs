@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using QuaroRio.Application.Entities;
 using QuaroRio.Audio;
-using QuaroRio.Core;
 using QuaroRio.Entities;
 using UnityEngine;
 

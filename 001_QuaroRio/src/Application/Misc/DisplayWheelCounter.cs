@@ -1,5 +1,4 @@
 using QuaroRio.Application.Entities;
-using QuaroRio.Core;
 using QuaroRio.Entities;
 
 namespace QuaroRio.Application.Misc

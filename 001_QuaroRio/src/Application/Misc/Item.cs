@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using QuaroRio.Application.Entities;
-using QuaroRio.Core;
 
 namespace QuaroRio.Application.Misc
 {

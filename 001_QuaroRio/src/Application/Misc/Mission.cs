@@ -327,15 +327,15 @@ namespace QuaroRio.Application.Misc
             if (!Create())
             {
                 reset = false;
-                behaviour = (Behaviour)QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.behaviour", index));
-                state = (State)QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.state", index));
-                type = (Type)QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.type", index));
-                values.complete = QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.values.complete", index));
-                values.start = QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.values.start", index));
-                values.games = QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.values.games", index));
-                values.plays = QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.values.plays", index));
-                values.attempts = QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.values.attempts", index));
-                values.currency = QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.values.currency", index));
+                behaviour = (Behaviour)Storage.GetInt(string.Format("missions.{0}.behaviour", index));
+                state = (State)Storage.GetInt(string.Format("missions.{0}.state", index));
+                type = (Type)Storage.GetInt(string.Format("missions.{0}.type", index));
+                values.complete = Storage.GetInt(string.Format("missions.{0}.values.complete", index));
+                values.start = Storage.GetInt(string.Format("missions.{0}.values.start", index));
+                values.games = Storage.GetInt(string.Format("missions.{0}.values.games", index));
+                values.plays = Storage.GetInt(string.Format("missions.{0}.values.plays", index));
+                values.attempts = Storage.GetInt(string.Format("missions.{0}.values.attempts", index));
+                values.currency = Storage.GetInt(string.Format("missions.{0}.values.currency", index));
             }
             else
             {
@@ -348,18 +348,18 @@ namespace QuaroRio.Application.Misc
         {
             // The "missions.{index}" marker set to 1 is what Create checks to know the slot
             // already exists.
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}", index), 1);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.behaviour", index), (int)behaviour);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.state", index), (int)state);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.type", index), (int)type);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.values.complete", index), values.complete);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.values.start", index), values.start);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.values.games", index), values.games);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.values.plays", index), values.plays);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.values.attempts", index), values.attempts);
-            QuaroRio.Application.Storage.SetInt(string.Format("missions.{0}.values.currency", index), values.currency);
+            Storage.SetInt(string.Format("missions.{0}", index), 1);
+            Storage.SetInt(string.Format("missions.{0}.behaviour", index), (int)behaviour);
+            Storage.SetInt(string.Format("missions.{0}.state", index), (int)state);
+            Storage.SetInt(string.Format("missions.{0}.type", index), (int)type);
+            Storage.SetInt(string.Format("missions.{0}.values.complete", index), values.complete);
+            Storage.SetInt(string.Format("missions.{0}.values.start", index), values.start);
+            Storage.SetInt(string.Format("missions.{0}.values.games", index), values.games);
+            Storage.SetInt(string.Format("missions.{0}.values.plays", index), values.plays);
+            Storage.SetInt(string.Format("missions.{0}.values.attempts", index), values.attempts);
+            Storage.SetInt(string.Format("missions.{0}.values.currency", index), values.currency);
 
-            QuaroRio.Application.Storage.Save();
+            Storage.Save();
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace QuaroRio.Application.Misc
         protected virtual bool Create()
         {
             // Если миссия не создана, то создай новую
-            if (QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}", index)) == 0)
+            if (Storage.GetInt(string.Format("missions.{0}", index)) == 0)
             {
                 // Trigger
                 bool trigger;
@@ -391,12 +391,12 @@ namespace QuaroRio.Application.Misc
                     random = Math.Random(1, 3);
 
                     // Old mission checker
-                    if (QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.type", index - 2)) == random)
+                    if (Storage.GetInt(string.Format("missions.{0}.type", index - 2)) == random)
                     {
                         trigger = true;
                     }
 
-                    if (QuaroRio.Application.Storage.GetInt(string.Format("missions.{0}.type", index - 1)) == random)
+                    if (Storage.GetInt(string.Format("missions.{0}.type", index - 1)) == random)
                     {
                         trigger = true;
                     }

@@ -3,7 +3,6 @@ using DG.Tweening;
 using QuaroRio;
 using QuaroRio.Application.Misc;
 using QuaroRio.Entities;
-using QuaroRio.Misc;
 using QuaroRio.Platform;
 using UnityEngine;
 
@@ -150,12 +149,12 @@ namespace QuaroRio.Application.Popups {
                     // An SDK ad state, or no network connection, fails at once without showing the
                     // overlay.
                     switch (Ad.state) {
-                        case (Ad.State.NONE): {
+                        case (Ad.State.ENABLE): {
                             switch (Internet.Status()) {
-                                case (Internet.Type.UNKNOWN): action(false); break;
+                                case (Internet.Type.NONE): action(false); break;
                                 default: {
-                                    switch (controller.p) {
-                                        case (Promotion.Type.CUSTOM): {
+                                    switch (QuaroRio.Settings.GetPromotionDisplay()) {
+                                        case (Ad.DisplaySettings.CUSTOM): {
                                             // A custom promotion shows the overlay for 2s and then
                                             // reports false.
                                             Show(() => {
@@ -171,12 +170,12 @@ namespace QuaroRio.Application.Popups {
                                 } break;
                             }
                         } break;
-                        case (Ad.State.SDK): action(false); break;
+                        case (Ad.State.DISABLE): action(false); break;
                     }
                 } break;
                 case (Type.SERVICES): {
                     switch (Internet.Status()) {
-                        case (Internet.Type.UNKNOWN): action(false); break;
+                        case (Internet.Type.NONE): action(false); break;
                         default: {
                             switch (Services.State()) {
                                 case (false): {

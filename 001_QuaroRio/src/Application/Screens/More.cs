@@ -347,7 +347,7 @@ namespace QuaroRio.Application.Screens
         public virtual void
         OnMediations()
         {
-            Ad.Show(Ad.Type.MEDIATION_DEBUGGER);
+            Ad.Show(Ad.Type.MEDIATIONS);
         }
 
         protected virtual void

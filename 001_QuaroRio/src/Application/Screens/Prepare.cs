@@ -2,7 +2,6 @@ using QuaroRio.Entities;
 using DG.Tweening;
 using QuaroRio.Application.Popups;
 using QuaroRio.Audio;
-using QuaroRio.Application.General;
 using UnityEngine;
 using System;
 
@@ -89,9 +88,9 @@ namespace QuaroRio.Application.Screens
             // as on the other screens.
             Sequence
             (
-                Delay(0.01f),
+                this.Delay(0.01f),
 
-                Finish(() => {Destroy(true); OnHide();})
+                this.Finish(() => {Destroy(true); OnHide();})
             );
 
             return true;

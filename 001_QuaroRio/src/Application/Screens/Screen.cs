@@ -2,7 +2,6 @@ using QuaroRio.Entities;
 using QuaroRio.Utilities;
 using UnityEngine;
 using DG.Tweening;
-using QuaroRio.Analytics;
 
 namespace QuaroRio.Application.Screens
 {

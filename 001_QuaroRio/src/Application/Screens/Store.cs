@@ -377,7 +377,7 @@ namespace QuaroRio.Application.Screens
             }
             RowItem rowData = dataItem[tabIndex].items[index];
             LoopListViewItem2 item = null;
-            if (rowData.type == RowItemType.NORMAL)
+            if (rowData.type == RowItemType.NONE)
             {
                 item = listView.NewListViewItem("reference.store.row");
                 var row = item.GetComponent<DisplayStoreRow>();

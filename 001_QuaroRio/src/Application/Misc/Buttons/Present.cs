@@ -198,7 +198,7 @@ namespace QuaroRio.Application.Misc.Buttons
                     ChangeState(State.NORMAL);
 
                     // Hide ad
-                    QuaroRio.Platform.Ad.Hide(QuaroRio.Platform.Ad.Type.PRESENT);
+                    QuaroRio.Platform.Ad.Hide(QuaroRio.Platform.Ad.Type.SQUARE);
                     controller.popups.currency.present.Show(QuaroRio.Application.Popups.CurrencyPresent.Type.FIRST);
                 }
                 break;

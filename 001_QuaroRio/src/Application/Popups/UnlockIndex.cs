@@ -1,0 +1,33 @@
+using System;
+using QuaroRio.Audio;
+using QuaroRio.Application.Misc;
+
+namespace QuaroRio.Application.Popups
+{
+    /// <summary>
+    /// Reveals one given store item as UnlockRandom reveals a random one: Show moves it out of
+    /// LOCKED and saves it, and closing runs the action.
+    /// </summary>
+    public class UnlockIndex : UnlockRandom
+    {
+        public virtual void Show(int index, Item.Type type, Action action)
+        {
+            var item = controller.controllers.store.GetItemByIndex(type, index);
+
+            if (item.state == Item.State.LOCKED)
+                item.ChangeState(controller, Item.State.NORMAL);
+
+            // While another item is on show this one is only unlocked.
+            if (states.create)
+                return;
+
+            hideAction = action;
+            this.index = index;
+            this.type = type;
+
+            base.Show();
+
+            Sound.Play(audio.action);
+        }
+    }
+}

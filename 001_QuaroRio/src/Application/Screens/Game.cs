@@ -1,0 +1,116 @@
+using System;
+using UnityEngine;
+using QuaroRio.Application.Misc;
+
+namespace QuaroRio.Application.Screens
+{
+    /// <summary>
+    /// The run's HUD: the score, the pause button and the level bar. The main menu (the node the
+    /// scene puts the menu's buttons and widgets under) shows from the start of a run until the
+    /// first plate is passed.
+    /// </summary>
+    public class Game : Screen
+    {
+        [Serializable]
+        public struct Buttons
+        {
+            public QuaroRio.Entities.Button pause;
+        }
+
+        [Serializable]
+        public struct Texts
+        {
+            public QuaroRio.Entities.Texts score;
+        }
+
+        [Header("Game references")]
+        public Buttons buttons;
+        public Texts texts;
+        public Node mainMenu;
+        /// <summary>
+        /// The widgets under the main menu, created with the screen.
+        /// </summary>
+        public Node[] menu;
+        public DisplaySkinElement skinElement;
+
+        public override void OnShow()
+        {
+            texts.score.Create();
+            buttons.pause.Create();
+            buttons.pause.SetInteractions(true);
+            mainMenu.Create(true);
+            foreach (var element in menu)
+                element.Create(true);
+            skinElement.Create(true);
+
+            UpdateData();
+
+            base.OnShow();
+        }
+
+        public override void OnHide()
+        {
+            texts.score.Destroy();
+            buttons.pause.Destroy();
+            mainMenu.Destroy(true);
+
+            base.OnHide();
+        }
+
+        public virtual void UpdateData()
+        {
+            texts.score.SetData(controller.counter.values.score.current);
+        }
+
+        public virtual void HideMainMenu()
+        {
+            mainMenu.Destroy(true);
+        }
+
+        public virtual void ShowLevelProcess()
+        {
+            controller.counter.displayLevelProgress.Show();
+        }
+
+        public virtual void HideLevelProcesss()
+        {
+            controller.counter.displayLevelProgress.Hide();
+        }
+
+        /// <summary>
+        /// A stage starts: the score, coins and level bar are refreshed.
+        /// </summary>
+        public virtual void OnStageFinish()
+        {
+            controller.counter.UpdateData();
+        }
+
+        /// <summary>
+        /// The pause button's handler.
+        /// </summary>
+        public virtual void OnPauseButton()
+        {
+            controller.Pause();
+            controller.popups.pause.Show();
+        }
+
+        public virtual void OnPause(bool showPause)
+        {
+            buttons.pause.SetInteractions(false);
+
+            if (showPause)
+                controller.popups.pause.Show();
+        }
+
+        public virtual void OnResume()
+        {
+            buttons.pause.SetInteractions(true);
+        }
+
+        public virtual void OnLose()
+        {
+            buttons.pause.SetInteractions(false);
+            mainMenu.Destroy(true);
+        }
+    }
+}
