@@ -36,8 +36,8 @@ namespace QuaroRio
             components.imageRenderer = GetComponent<UnityEngine.UI.Image>();
             components.meshRenderer = GetComponent<MeshRenderer>();
             components.renderer = GetComponent<Renderer>();
-            // The renderer's own material, for renderers that are not mesh renderers.
-            components.material = components.renderer ? components.renderer.material : null;
+            // The material a renderer that is not a mesh renderer draws with (read without copying it).
+            components.material = components.renderer ? components.renderer.sharedMaterial : null;
             components.text = GetComponent<UnityEngine.UI.Text>();
             components.textMesh = GetComponent<TextMesh>();
             components.camera = GetComponent<Camera>();

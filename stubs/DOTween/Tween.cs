@@ -290,7 +290,7 @@ namespace DG.Tweening
             }
             else if (loopType == LoopType.Incremental)
             {
-                Rebase();
+                RebaseItems();
             }
             foreach (var it in items)
             {
@@ -315,6 +315,11 @@ namespace DG.Tweening
         internal override void Rebase()
         {
             base.Rebase();
+            RebaseItems();
+        }
+
+        void RebaseItems()
+        {
             lastAt = 0;
             foreach (var it in items)
             {
@@ -387,6 +392,15 @@ namespace DG.Tweening
         public static int Kill(object targetOrId, bool complete = false)
         {
             return Each(targetOrId, t => t.Kill(complete));
+        }
+
+        // For the host's fresh start (Engine.Reset): no tween outlives the objects it belonged to.
+        internal static void KillAll()
+        {
+            foreach (var t in active.ToArray())
+            {
+                t.Kill(false);
+            }
         }
     }
 

@@ -196,6 +196,7 @@ namespace UnityEngine
             Input.keysDown.Clear();
             Physics.gravity = new Vector3(0, -9.81f, 0);
             PlayerPrefs.Drop();
+            DG.Tweening.DOTween.KillAll();
         }
     }
 }

@@ -27,7 +27,7 @@ namespace QuaroRio.Application.Screens
         /// <summary>
         /// Display widgets created with the screen and destroyed with it.
         /// </summary>
-        public Node[] elements;
+        public Node[] elements = new Node[0];
 
         public override void OnShow()
         {

@@ -30,7 +30,7 @@ namespace QuaroRio.Application.Screens
         /// <summary>
         /// The widgets under the main menu, created with the screen.
         /// </summary>
-        public Node[] menu;
+        public Node[] menu = new Node[0];
         public DisplaySkinElement skinElement;
 
         public override void OnShow()
