@@ -26,6 +26,7 @@ namespace QuaroRio
 
         [NonSerialized] private int poolIndex;
         [NonSerialized] private bool started;
+        [NonSerialized] private Vector3 pausedVelocity;
 
         public void SetPoolIndex(int index)
         {
@@ -58,11 +59,18 @@ namespace QuaroRio
         }
 
         /// <summary>
-        /// The flag is accepted as callers pass it; creating is the same either way.
+        /// The flag is accepted as callers pass it; creating is the same either way. A node that
+        /// is already created is only activated: OnCreate runs once per creation, so a caller that
+        /// wants a node set up again destroys it first (Revive, DisplayMissions, the run restarts),
+        /// and the ball continued after a revive keeps its place.
         /// </summary>
         public virtual Node Create(bool reset = false)
         {
             gameObject.SetActive(true);
+            if (states.create)
+            {
+                return this;
+            }
             Begin();
             states.create = true;
             OnCreate();
@@ -88,14 +96,30 @@ namespace QuaroRio
             }
         }
 
+        /// <summary>
+        /// A node with a Rigidbody (the ball) is held still while paused and goes on with its
+        /// velocity on resume.
+        /// </summary>
         public virtual void Pause()
         {
+            var body = GetComponent<Rigidbody>();
+            if (pause.state == false && body != null)
+            {
+                pausedVelocity = body.velocity;
+                body.isKinematic = true;
+            }
             pause.state = true;
             PauseTweens();
         }
 
         public virtual void Resume()
         {
+            var body = GetComponent<Rigidbody>();
+            if (pause.state && body != null)
+            {
+                body.isKinematic = false;
+                body.velocity = pausedVelocity;
+            }
             pause.state = false;
             ResumeTweens();
         }

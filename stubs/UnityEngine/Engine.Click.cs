@@ -6,36 +6,19 @@ namespace UnityEngine
     public static partial class Engine
     {
         // Pointer down, up and click to the target's enabled components, then the UI Button's onClick or the Toggle's flip.
+        // A handler's exception is logged and the delivery goes on, as Unity's event system does.
         public static void Click(GameObject target)
         {
             var data = new PointerEventData();
             var components = target.GetComponents<Component>();
-            foreach (var component in components)
+            Deliver(components, c => (c as IPointerDownHandler)?.OnPointerDown(data));
+            Deliver(components, c => (c as IPointerUpHandler)?.OnPointerUp(data));
+            Deliver(components, c => (c as IPointerClickHandler)?.OnPointerClick(data));
+            Deliver(components, c =>
             {
-                if (Receives(component) && component is IPointerDownHandler handler)
+                if (!(c is UI.Selectable selectable) || !selectable.interactable)
                 {
-                    handler.OnPointerDown(data);
-                }
-            }
-            foreach (var component in components)
-            {
-                if (Receives(component) && component is IPointerUpHandler handler)
-                {
-                    handler.OnPointerUp(data);
-                }
-            }
-            foreach (var component in components)
-            {
-                if (Receives(component) && component is IPointerClickHandler handler)
-                {
-                    handler.OnPointerClick(data);
-                }
-            }
-            foreach (var component in components)
-            {
-                if (!Receives(component) || !(component is UI.Selectable selectable) || !selectable.interactable)
-                {
-                    continue;
+                    return;
                 }
                 if (selectable is UI.Button button)
                 {
@@ -44,6 +27,25 @@ namespace UnityEngine
                 else if (selectable is UI.Toggle toggle)
                 {
                     toggle.isOn = !toggle.isOn;
+                }
+            });
+        }
+
+        private static void Deliver(Component[] components, System.Action<Component> send)
+        {
+            foreach (var component in components)
+            {
+                if (!Receives(component))
+                {
+                    continue;
+                }
+                try
+                {
+                    send(component);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e, component);
                 }
             }
         }

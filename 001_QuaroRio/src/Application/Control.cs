@@ -38,7 +38,15 @@ namespace QuaroRio.Application
             x = position.x;
         }
 
-        public virtual void OnGame() { down = false; }
+        /// <summary>
+        /// A new run (not one continued after a revive) starts with the tower unturned: the
+        /// generator places the first plate's gap to one side of the ball.
+        /// </summary>
+        public virtual void OnGame()
+        {
+            down = false;
+            controller.environment.parent.SetRotationY(0);
+        }
 
         public virtual void OnLose() { down = false; }
 

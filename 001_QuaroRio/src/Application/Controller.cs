@@ -108,8 +108,8 @@ namespace QuaroRio.Application
         protected int level;
 
         /// <summary>
-        /// Registers the remote defaults, loads songs, store and colour schemes, fills the store
-        /// lists, then starts a run with the game screen's main menu.
+        /// Registers the remote defaults, loads songs, store, colour schemes and the counter's
+        /// values, fills the store lists, then starts a run with the game screen's main menu.
         /// </summary>
         protected override void OnStart()
         {
@@ -124,6 +124,9 @@ namespace QuaroRio.Application
             controllers.store.LoadData();
             environment.ReloadIndex();
             screens.store.OnContent();
+            // The stored values are loaded before the first run's hooks: the mission controller
+            // may pay a mission completed last session and save the counter.
+            counter.Reset();
 
             ChangeState(State.GAME);
         }
@@ -166,6 +169,10 @@ namespace QuaroRio.Application
                     if (p != State.REVIVE)
                         controllers.mission.OnGame();
                     environment.OnGame();
+                    // Closing the store starts a new run whose course Environment.OnGame has
+                    // cleared, so the plate generator starts again from the top, as after NONE.
+                    if (p == State.STORE)
+                        generator.Reset();
                     level = counter.values.level;
                     break;
 

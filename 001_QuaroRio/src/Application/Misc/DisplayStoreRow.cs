@@ -38,7 +38,11 @@ namespace QuaroRio.Application.Misc
 		{
 			foreach (var item in mItem)
 			{
-				item.OnUpdateData();
+				// Only the tiles the store created hold an item (a last row may be part full).
+				if (((Node)item).states.create)
+				{
+					item.OnUpdateData();
+				}
 			}
 		}
 	}

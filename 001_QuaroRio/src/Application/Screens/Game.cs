@@ -6,8 +6,8 @@ namespace QuaroRio.Application.Screens
 {
     /// <summary>
     /// The run's HUD: the score, the pause button and the level bar. The main menu (the node the
-    /// scene puts the menu's buttons and widgets under) shows from the start of a run until the
-    /// first plate is passed.
+    /// scene puts the menu's buttons and widgets under) shows from the start of a new run until
+    /// the first plate is passed; a run continued after a revive shows only the HUD.
     /// </summary>
     public class Game : Screen
     {
@@ -28,7 +28,7 @@ namespace QuaroRio.Application.Screens
         public Texts texts;
         public Node mainMenu;
         /// <summary>
-        /// The widgets under the main menu, created with the screen.
+        /// The widgets under the main menu, built anew for each run.
         /// </summary>
         public Node[] menu = new Node[0];
         public DisplaySkinElement skinElement;
@@ -38,9 +38,6 @@ namespace QuaroRio.Application.Screens
             texts.score.Create();
             buttons.pause.Create();
             buttons.pause.SetInteractions(true);
-            mainMenu.Create(true);
-            foreach (var element in menu)
-                element.Create(true);
             skinElement.Create(true);
 
             UpdateData();
@@ -78,10 +75,22 @@ namespace QuaroRio.Application.Screens
         }
 
         /// <summary>
-        /// A stage starts: the score, coins and level bar are refreshed.
+        /// A new run starts (the character calls this unless the run goes on to a next level or
+        /// after a revive), also while the screen stays shown, as after pause -> restart or the
+        /// store: the pause button is enabled, the main menu and its widgets are built anew, and
+        /// the score, coins and level bar are refreshed.
         /// </summary>
         public virtual void OnStageFinish()
         {
+            buttons.pause.SetInteractions(true);
+            mainMenu.Create(true);
+            foreach (var element in menu)
+            {
+                element.Destroy(true);
+                element.Create(true);
+            }
+
+            UpdateData();
             controller.counter.UpdateData();
         }
 
