@@ -75,19 +75,22 @@ namespace QuaroRio.Application.Screens
         }
 
         /// <summary>
-        /// A new run starts (the character calls this unless the run goes on to a next level or
-        /// after a revive), also while the screen stays shown, as after pause -> restart or the
-        /// store: the pause button is enabled, the main menu and its widgets are built anew, and
-        /// the score, coins and level bar are refreshed.
+        /// A stage starts (a new run, also while the screen stays shown, as after pause -> restart
+        /// or the store, and the run's first landings): the pause button is enabled, the score,
+        /// coins and level bar are refreshed, and while nothing is scored yet the main menu and
+        /// its widgets are built anew.
         /// </summary>
         public virtual void OnStageFinish()
         {
             buttons.pause.SetInteractions(true);
-            mainMenu.Create(true);
-            foreach (var element in menu)
+            if (controller.counter.values.score.current == 0)
             {
-                element.Destroy(true);
-                element.Create(true);
+                mainMenu.Create(true);
+                foreach (var element in menu)
+                {
+                    element.Destroy(true);
+                    element.Create(true);
+                }
             }
 
             UpdateData();
