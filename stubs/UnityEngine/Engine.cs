@@ -16,7 +16,6 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static int frame;
         private static double fixedTime;
-        private static bool wasHeld;
 
         internal static void Register(GameObject go)
         {
@@ -155,16 +154,13 @@ namespace UnityEngine
             }
             Tick?.Invoke(scaled, dt);
             SendAll("LateUpdate", b => b.started && b.isActiveAndEnabled);
-            Input.pressed = Input.released = false;
             Input.keysDown.Clear();
         }
 
         public static void SetMouse(Vector3 position, bool down)
         {
             Input.mouse = position;
-            Input.pressed |= down && !wasHeld;
-            Input.released |= !down && wasHeld;
-            Input.held = wasHeld = down;
+            Input.held = down;
         }
 
         public static void PressKey(KeyCode key)
@@ -192,7 +188,7 @@ namespace UnityEngine
             Time.deltaTime = Time.time = Time.unscaledTime = 0;
             Time.timeScale = 1;
             Input.mouse = Vector3.zero;
-            Input.held = Input.pressed = Input.released = wasHeld = false;
+            Input.held = false;
             Input.keysDown.Clear();
             Physics.gravity = new Vector3(0, -9.81f, 0);
             PlayerPrefs.Drop();

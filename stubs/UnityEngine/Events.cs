@@ -17,11 +17,6 @@ namespace UnityEngine.Events
             listeners.Add(new Listener { call = call, target = call.Target as Object, method = call.Method.Name });
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.RemoveAll(listener => listener.call == call);
-        }
-
         public void Invoke()
         {
             foreach (var listener in listeners.ToArray())

@@ -44,16 +44,12 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector3 mouse;
-        internal static bool held, pressed, released;
+        internal static bool held;
         internal static readonly System.Collections.Generic.HashSet<KeyCode> keysDown = new System.Collections.Generic.HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mouse;
 
         public static bool GetMouseButton(int button) => button == 0 && held;
-
-        public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
-
-        public static bool GetMouseButtonUp(int button) => button == 0 && released;
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
     }
