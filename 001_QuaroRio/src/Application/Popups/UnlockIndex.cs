@@ -29,5 +29,21 @@ namespace QuaroRio.Application.Popups
 
             Sound.Play(audio.action);
         }
+
+        /// <summary>
+        /// The action may select the item, so the environment's indexes are read again after it,
+        /// as the store's close compares the song index with the one it opened with.
+        /// </summary>
+        public override void OnClose()
+        {
+            var action = hideAction;
+            hideAction = () =>
+            {
+                if (action != null)
+                    action();
+                controller.environment.UpdateIndexes();
+            };
+            base.OnClose();
+        }
     }
 }
