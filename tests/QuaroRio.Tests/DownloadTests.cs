@@ -105,7 +105,7 @@ namespace QuaroRio.Tests
         }
 
         [Fact]
-        public void Services_ShowsTheLeaderboardAfterSignInAndNeverAnswersNo()
+        public void Services_ShowsTheLeaderboardAfterSignInAndAnswersYes()
         {
             using var p = new Play();
             var calls = Social.Calls.Count;
@@ -114,7 +114,7 @@ namespace QuaroRio.Tests
             p.Wait(6);
             Assert.Contains("ShowLeaderboardUI()", Social.Calls.GetRange(calls, Social.Calls.Count - calls));
             Assert.True(Platform.Services.State());
-            Assert.DoesNotContain(false, answers);
+            Assert.Equal(new[] { true }, answers);
             Assert.False(p.C.popups.process.states.create);
         }
     }

@@ -70,6 +70,10 @@ namespace QuaroRio.Tests
         public void FailArch_RevivesWithScoreThenCountdownOrVideoLeadOn()
         {
             using var p = new Play(("promotion.time", Times.Now()));
+            // No remote countdown length: the default still gives the player time.
+            Platform.Firebase.Parameters.Default();
+            foreach (var value in QuaroRio.Settings.GetFirebaseSettings().defaultValues.Where(v => v.key != "revive_progress"))
+                Platform.Firebase.Parameters.Default(value.key, value.value);
             Assert.True(p.Lose());
             p.Wait(1);
             Assert.Equal(State.REVIVE, p.C.state);
@@ -239,6 +243,7 @@ namespace QuaroRio.Tests
             p.Click("store.tab.balls");
             p.Wait(1);
             Assert.False(p.C.screens.store.tabs[0].button.IsInteractable());
+            Assert.Equal(("通用球", "0/0"), (p.Text("reference.store.separator#1/separator.name"), p.Text("reference.store.separator#1/separator.count")));
         }
 
         [Fact]
@@ -287,6 +292,7 @@ namespace QuaroRio.Tests
         public void MainMenu_PresentWheelSocialAndFinishScreenMissionsSkip()
         {
             using var p = new Play(("present.time.current", 1), ("present.time.elapsed", 300), ("present.index", 1),
+                ("promotion.time", Times.Now() - Times.Hours(30)), ("promotion.index", 7),
                 ("missions.index", 1), ("missions.1", 1), ("missions.1.state", 1), ("missions.1.type", 1), ("missions.1.behaviour", 2),
                 ("missions.1.values.complete", 9), ("missions.1.values.attempts", 4), ("missions.1.values.currency", 30));
             Assert.Equal("OPEN GIFT!", p.Text("menu.present.open"));
@@ -302,13 +308,16 @@ namespace QuaroRio.Tests
             Assert.Matches("GIFT IN 1[45]:[0-9][0-9]", p.Text("menu.present.time"));
             p.Click("present.close");
             p.Click("menu.social");
+            p.Click("menu.social");
             p.Wait(1);
             Assert.Equal("150", p.Text("hud.coins.text"));
 
             // The run ends without a revive while the daily promotion is due, then the finish screen.
+            // The day after day 7 is day 1 again, and the next visit goes on from it.
             Assert.True(p.Lose());
             p.Wait(8);
             Assert.Equal(State.PROMOTION, p.C.state);
+            Assert.Equal(1, p.Stored("promotion.index"));
             p.Click("promotion.day1");
             p.Wait(4.5f);
             p.Click("coins.close");

@@ -32,6 +32,17 @@ namespace QuaroRio.Tests
         }
 
         [Fact]
+        public void LevelBoost_FromRemoteConfigLeavesTheLevelsPastItsEndWithoutBoost()
+        {
+            using var p = new Play(("values.level", 5));
+            Platform.Firebase.Parameters.Default("level_boost", "0|20");
+            p.C.generator.Reset();
+            p.Wait(1);
+            Assert.DoesNotMatch(@"\S+Exception", p.Log);
+            Assert.NotNull(p.NextPlate());
+        }
+
+        [Fact]
         public void Segments_BeginEasyMidThenTheFinishPlate()
         {
             // Level 3: 5 begin, 3 easy and 2 mid plates.

@@ -572,7 +572,7 @@ namespace QuaroRio.Application
     public virtual void Save()
     {
       Storage.SetInt(PrefKey.plateIndex, values.plateIndex);
-      Storage.SetInt(PrefKey.plateIndexUnlock, values.plateUnlockIndex);
+      Storage.SetInt(string.Format(PrefKey.plateIndexUnlock, controller.environment.GetSkinIndex()), values.plateUnlockIndex);
 
       Storage.SetInt(PrefKey.stageCounter, values.stageCounter);
 

@@ -32,14 +32,13 @@ namespace QuaroRio.Application.Entities {
 				float gravityMultiplier = -9.8f / v.y;
 				ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem> ();
 				// The loop starts at 1 to skip the root, which comes first in the array, and reads
-				// particleGravityValue[i], which is one slot off from where OnStart stored that
-				// system.
+				// particleGravityValue[i + 1], where OnStart stored that system.
 				for (int i = 1; i < particleSystems.Length; i++) {					
 					ParticleSystem.MainModule main1 = particleSystems[i].main;
 					main1.gravityModifier = new ParticleSystem.MinMaxCurve {
-						constant = particleGravityValue[i].constant * gravityMultiplier,
-						constantMin = particleGravityValue[i].constantMin * gravityMultiplier,
-						constantMax = particleGravityValue[i].constantMax * gravityMultiplier
+						constant = particleGravityValue[i + 1].constant * gravityMultiplier,
+						constantMin = particleGravityValue[i + 1].constantMin * gravityMultiplier,
+						constantMax = particleGravityValue[i + 1].constantMax * gravityMultiplier
 					};
 				}
 				ParticleSystem.MainModule main = particleSystem.main;

@@ -151,7 +151,8 @@ namespace QuaroRio.Application.Entities
     {
       var scheme = controller.environment.GetScheme();
       scheme.ballEmission.a = 1;
-      // A new material is created on every call, so each trail color update allocates one.
+      // A new material is created on every call; the previous one is destroyed first.
+      UnityEngine.Object.Destroy(trail.material);
       trail.material = new Material(Shader.Find("Sprites/Default"));
       var gradient = new Gradient();
 

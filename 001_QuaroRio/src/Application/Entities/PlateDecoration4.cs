@@ -8,7 +8,7 @@ namespace QuaroRio.Application.Entities
 		public ParticleSystem child;
 
 		/// <summary>
-		/// Copies the control's hue onto the HSL forms of the particle start colours.
+		/// Copies the control's hue onto the particle start colours.
 		/// </summary>
 		protected override void UpdateColor()
 		{
@@ -20,9 +20,15 @@ namespace QuaroRio.Application.Entities
 			global::ColorHSL hsl = global::ColorHSL.FromColor(Node_Color.GetColor(controller.control));
 			startColorMin.h = hsl.h;
 			startColorMax.h = hsl.h;
+			ParticleSystem.MinMaxGradient startColor = mainMain.startColor;
+			startColor.colorMin = global::ColorHSL.ToColor(startColorMin);
+			startColor.colorMax = global::ColorHSL.ToColor(startColorMax);
+			mainMain.startColor = startColor;
 
 			global::ColorHSL childStartColor = global::ColorHSL.FromColor(child.main.startColor.color);
 			childStartColor.h = hsl.h;
+			ParticleSystem.MainModule childMain = child.main;
+			childMain.startColor = global::ColorHSL.ToColor(childStartColor);
 		}
 	}
 }

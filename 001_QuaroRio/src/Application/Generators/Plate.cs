@@ -276,10 +276,10 @@ namespace QuaroRio.Application.Generators
                     GetLevelSetting ().boostCount.Add (data[i]);
                 }
                 // Padding keeps boostCount at least as long as midCount so lookups by levelIndex
-                // stay in range. The "," entries are not empty and are read as boost entries.
+                // stay in range. The padded entries are empty: no boost.
                 if (count < GetLevelSetting ().midCount.Count) {
                     for (var i = 0; i < GetLevelSetting ().midCount.Count - count; i++) {
-                        GetLevelSetting ().boostCount.Add (",");
+                        GetLevelSetting ().boostCount.Add ("");
                     }
                 }
             }
@@ -420,16 +420,16 @@ namespace QuaroRio.Application.Generators
             obj.SetIndex (index);
             obj.passed = false;
 
-            // Animation chance rises with the level: 50% for 3 to 24, 70% for 26 to 49, 90% above
-            // 50. Levels 25 and 50 are not covered by any branch.
+            // Animation chance rises with the level: 50% for 3 to 24, 70% for 25 to 49, 90% from
+            // 50.
             if (controller.counter.values.level > 2 && controller.counter.values.level < 25) {
                 if (Math.Probably (50))
                     obj.StartAnimation();
-            } else if (controller.counter.values.level > 25
+            } else if (controller.counter.values.level >= 25
                        && controller.counter.values.level < 50) {
                 if (Math.Probably (70))
                     obj.StartAnimation();
-            } else if (controller.counter.values.level > 50) {
+            } else if (controller.counter.values.level >= 50) {
                 if (Math.Probably (90))
                     obj.StartAnimation();
             }

@@ -146,8 +146,7 @@ namespace QuaroRio.Application.Misc
 
                 case 7:
                     {
-                        // Tile 7 gets its own colour in every state. It keeps that colour when
-                        // completed, because OnComplete recolours only tiles 1 to 6.
+                        // Tile 7 gets its own colour in every state; OnComplete sets it again.
                         Node_Color.SetColor(this, 0.7215686f, 0.1254902f, 1f, 1f);
                     }
                     break;
@@ -239,6 +238,12 @@ namespace QuaroRio.Application.Misc
                 case 6:
                     {
                         Node_Color.SetColor(this, 0f, 0.5686275f, 0.3725490f, 1f);
+                    }
+                    break;
+
+                case 7:
+                    {
+                        Node_Color.SetColor(this, 0.7215686f, 0.1254902f, 1f, 1f);
                     }
                     break;
             }

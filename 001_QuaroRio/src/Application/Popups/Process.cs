@@ -181,12 +181,14 @@ namespace QuaroRio.Application.Popups {
                                 case (false): {
                                     Show(() => {
                                         Services.ShowLeaderboards((a) => {
-                                            Hide();
+                                            Hide(() => {
+                                                action(a);
+                                            });
                                         });
                                     });
                                     // This 5s timeout runs alongside the leaderboard login; the
                                     // hide it triggers is the failure path if sign-in does not
-                                    // close the popup first.
+                                    // close the popup first and answer.
                                     Hide(5d, () => {
                                         action(false);
                                     });

@@ -189,6 +189,8 @@ namespace QuaroRio.Application.Popups
 			element1.Spawn(element1.Sequence(element1.Delay(0.2f), element1.Fade(0.2f, 0).SetEase(Ease.InQuad)), element1.Sequence(element1.Delay(0.2f), element1.Scale(0.2f, 0).SetEase(Ease.InQuad)));
 			element2.StopTweens();
 			element2.Spawn(element2.Sequence(element2.Delay(0.2f), element2.Fade(0.2f, 0).SetEase(Ease.InQuad)), element2.Sequence(element2.Delay(0.2f), element2.Scale(0.2f, 0).SetEase(Ease.InQuad)));
+			element3.StopTweens();
+			element3.Spawn(element3.Sequence(element3.Delay(0.2f), element3.Fade(0.2f, 0).SetEase(Ease.InQuad)), element3.Sequence(element3.Delay(0.2f), element3.Scale(0.2f, 0).SetEase(Ease.InQuad)));
 			texts.title3.StopTweens();
 			texts.title3.Spawn(texts.title3.Sequence(texts.title3.MoveBy(0.2f, 0, 800).SetEase(Ease.InQuad)), texts.title3.Sequence(texts.title3.Fade(0.2f, 0).SetEase(Ease.InQuad)));
 			// Interactions are turned off first so a second tap cannot start another hide during

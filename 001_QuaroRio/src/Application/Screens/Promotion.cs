@@ -61,13 +61,13 @@ namespace QuaroRio.Application.Screens
                     index = Storage.GetInt("promotion.index") + 1;
                 }
 
-                // The cycle is seven days: reaching 8 shows day 1 and stores 0, so the next visit
-                // continues at 1.
+                // The cycle is seven days: reaching 8 shows day 1 and stores it, so the next visit
+                // continues at 2.
                 if(index >= 8)
                 {
                     index = 1;
 
-                    Storage.SetInt("promotion.index",   0);
+                    Storage.SetInt("promotion.index",   index);
                     Storage.Save ();
                 }
                 else

@@ -118,7 +118,7 @@ namespace QuaroRio.Application.Screens
             texts.score.SetPosition(0.0f, -300.0f);
             texts.score.Spawn(
                 texts.score.Sequence(
-                    texts.score.Delay(Constants.Animation.reviveScoreIn - Constants.Animation.reviveScoreIn),
+                    texts.score.Delay(Constants.Animation.reviveScoreIn),
                     texts.score.MoveBy(0.6, 0.0f, -100.0f).SetEase(Ease.OutElastic, 0.0f, 0.6f)
                 )
             );
@@ -207,13 +207,12 @@ namespace QuaroRio.Application.Screens
                 )
             );
             //-------------------------------------------------------------
-            float barProgress = QuaroRio.Platform.Firebase.Parameters.GetFloat("revive_progress", 0.0f);
+            float barProgress = QuaroRio.Platform.Firebase.Parameters.GetFloat("revive_progress", 5.0f);
             //-------------------------------------------------------------
             decoration2.Create();
             decoration2.SetFade(0.0f);
-            // The bar starts full and drains to 0 over "revive_progress" seconds. With the default
-            // of 0, the drain is instant once the 0.6 s fade ends, so OnClose fires almost at
-            // once.
+            // The bar starts full and drains to 0 over "revive_progress" seconds (5 by default),
+            // then OnClose fires.
             decoration2.SetProgress(1.0f);
             decoration2.Spawn(
                 decoration2.Sequence(

@@ -148,7 +148,7 @@ namespace QuaroRio.Application.Screens
             //-------------------------------------------------------------
             tabIndex = Storage.GetInt("tab.index");
             //-------------------------------------------------------------
-            if (tabIndex == 0)
+            if (Storage.HasKey("tab.index") == false)
             {
                 tabIndex = 2;
             }
@@ -328,6 +328,7 @@ namespace QuaroRio.Application.Screens
                     if (type > 1)
                     {
                         rowItem = new RowItem() { type = RowItemType.SEPARATOR, catagory = (Item.Category)type };
+                        dataItem[i].items.Add(rowItem);
                     }
 
                     int rowIndex = 0;

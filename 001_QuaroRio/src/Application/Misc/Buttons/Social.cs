@@ -56,8 +56,11 @@ namespace QuaroRio.Application.Misc.Buttons
             base.OnPointerClick();
 
             // If background was create than destroy this
-            if (background.states.create)
+            if (background.states.create && Storage.GetBool(index) == false)
             {
+                // Save status
+                Storage.SetBool(index, true);
+
                 background.Spawn(
                         background.Sequence(
                                 Tweener_Color.Fade(background, 0.6, 0).SetEase(Ease.InElastic, 0, 0.6f)),
@@ -71,9 +74,6 @@ namespace QuaroRio.Application.Misc.Buttons
                 // Delay and add promotion coins
                 Sequence(Tweener_Delay.Delay(this, 0.5), Tweener_Misc.Finish(this, () =>
                          {
-                            // Save status
-                            Storage.SetBool(index, true);
-
                             // Show promotion
                             controller.popups.currency.promotion.Show(50);
                          }));
