@@ -220,10 +220,11 @@ namespace QuaroRio
 		}
 
 		/// <summary>
-		/// Keeps the current local x and y angles and only changes z, for 2D use.
+		/// Keeps the current x and y angles (world, as DORotate takes them) and only changes z, for
+		/// 2D use.
 		/// </summary>
 		public static Tween Rotate (this Node node, double time, double rotation) {
-			return node.Rotate (time, node.transform.localEulerAngles.x, node.transform.localEulerAngles.y, rotation);
+			return node.Rotate (time, node.transform.eulerAngles.x, node.transform.eulerAngles.y, rotation);
 		}
 
 		/// <summary>

@@ -8,8 +8,8 @@ using DG.Tweening;
 namespace QuaroRio{
 public class Tweener : Base{
 	/// <summary>
-	/// Every sequence made through CreateSequence is tracked here so the stop, pause and resume
-	/// methods can reach it.
+	/// Every sequence made through CreateSequence is tracked here, until it is killed, so the
+	/// stop, pause and resume methods can reach it.
 	/// </summary>
 	protected List<Sequence> sequences = new List<Sequence>();
 
@@ -25,6 +25,8 @@ public class Tweener : Base{
 	protected Sequence sequence;
 	protected virtual void CreateSequence(){
 		sequence = DOTween.Sequence();
+		// Finished (killed) sequences leave the list here, so it holds only live ones.
+		sequences.RemoveAll(s => !s.IsActive());
 		sequences.Add(sequence);
 	}
 	protected virtual void DestroySequence(Sequence sequence){

@@ -80,6 +80,11 @@ namespace DG.Tweening
         {
             return t != null && t.playing && !t.killed;
         }
+
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && !t.killed;
+        }
     }
 
     public static class ShortcutExtensions

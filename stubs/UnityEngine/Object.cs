@@ -92,6 +92,11 @@ namespace UnityEngine
                 obj.destroyed = true;
             }
         }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            Destroy(obj);
+        }
     }
 
     // Instantiate: copies a GameObject hierarchy with its components and their field values, remapping inner references.

@@ -272,6 +272,9 @@ namespace QuaroRio.Tests
             p.Click("more.leaderboard");
             p.Wait(1);
             Assert.Contains("ShowLeaderboardUI()", UnityEngine.Social.Calls.Skip(social));
+            // Signed in there, a new best is reported too.
+            Platform.Services.UpdateLeaderboard(0, 9);
+            Assert.Contains("ReportScore(9, quarorio.leaderboard.score)", UnityEngine.Social.Calls.Skip(social));
 
             var calls = AndroidJavaObject.Calls.Count;
             p.Click("more.rate");

@@ -14,8 +14,6 @@ namespace QuaroRio.Platform {
 		[System.Runtime.InteropServices.DllImport ("__Internal")] private static extern void Media_OpenInstagram(string id);
 		[System.Runtime.InteropServices.DllImport ("__Internal")] private static extern void Media_OpenYoutube(string id);
 
-		private static Texture2D screenshotBuffer;
-
 		public static void OpenStore() {
 			OpenStore (Settings.GetApplicationID (), Settings.GetApplicationBundle ());
 		}
@@ -106,6 +104,8 @@ namespace QuaroRio.Platform {
 
 		#endif
 
+		private static Texture2D screenshotBuffer;
+
 		public static void MakeScreenshot(RenderTexture texture, Action onPrepare, Action onRender, Action onFinish, float x, float y) {
 			onPrepare ();
 
@@ -115,7 +115,7 @@ namespace QuaroRio.Platform {
 
 			RenderTexture.active = texture;
 
-			if (screenshotBuffer == null)
+			if (screenshotBuffer == null || screenshotBuffer.width != texture.width || screenshotBuffer.height != texture.height)
 				screenshotBuffer = new Texture2D (texture.width, texture.height);
 
 			screenshotBuffer.ReadPixels (new Rect (x, y, texture.width, texture.height), 0, 0);

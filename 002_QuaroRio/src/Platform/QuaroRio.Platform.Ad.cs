@@ -231,15 +231,15 @@ namespace QuaroRio.Platform
 
             if (square == DisplaySettings.DISPLAY)
             {
-                // Fetches the square one game ahead. With frequency 3, the fetch comes at count 2
-                // and the show at count 3.
-                if (counters.square == QuaroRio.Settings.GetSquareFrequency() - 1)
+                // Fetches the square one game ahead, and again at each finish until one is shown.
+                // With frequency 3, the first fetch comes at count 2 and the show at count 3.
+                if (counters.square >= QuaroRio.Settings.GetSquareFrequency() - 1)
                 {
                     Fetch(type: Ad.Type.SQUARE);
                 }
 
                 // The count is reset only when a square is actually available. Otherwise it stays
-                // at or above frequency and the next finish tries again.
+                // at or above frequency and the next finish fetches and tries again.
                 if (counters.square >= QuaroRio.Settings.GetSquareFrequency())
                 {
                     if (Ad.Available(type: Ad.Type.SQUARE))
@@ -278,7 +278,7 @@ namespace QuaroRio.Platform
                     {
                         if (AreInterstitialConditionsMet())
                         {
-                            FetchSettings fetch = QuaroRio.Settings.GetIncentivizedFetch();
+                            FetchSettings fetch = QuaroRio.Settings.GetInterstitialFetch();
 
                             switch (fetch)
                             {
@@ -395,6 +395,7 @@ namespace QuaroRio.Platform
 
             if (Ad.actions.incentivized != null)
             {
+                counters.lastRewardedVideoTime = Time.unscaledTime;
                 Ad.actions.incentivized(true);
                 Ad.actions.incentivized = null;
             }
@@ -434,10 +435,13 @@ namespace QuaroRio.Platform
 
         /// <summary>
         /// Any interstitial fetch mode other than NONE requests the next ad right after one is
-        /// shown.
+        /// shown. The time and the stored first-interstitial flag feed the time rules.
         /// </summary>
         static void OnInterstitialSuccess()
         {
+            counters.lastInterstitialTime = Time.unscaledTime;
+            Storage.SetBool(key: "Interstitial.FirstAppLaunch", value: true);
+
             InterstitialDisplaySettings interstitialDisplaySettings = QuaroRio.Settings.GetInterstitialDisplay();
 
             if (interstitialDisplaySettings == InterstitialDisplaySettings.STATIC ||
@@ -627,8 +631,8 @@ namespace QuaroRio.Platform
             var global = QuaroRio.Settings.GetVendor();
 
             // Invokes any pending rewarded and banner callbacks as successes and clears them.
-            // OnIncentivizedSuccess also stops its timers, may request a rewarded ad and resets
-            // the dynamic interstitial count.
+            // OnIncentivizedSuccess also stops its timers, may request a rewarded ad, resets the
+            // dynamic interstitial count and, for a pending callback, stamps the rewarded time.
             OnIncentivizedSuccess();
             OnBannerSuccess();
 
@@ -675,10 +679,27 @@ namespace QuaroRio.Platform
 
         // PUBLIC
 
+        /// <summary>
+        /// Each type goes to its own show; promotion, banner and interstitial only while ads are
+        /// enabled, as Fetch does.
+        /// </summary>
         public static void Show(Type type, Action<bool> action = null, Action<bool> proccess = null)
         {
-            // action receives true from the first SDK callback and false from the second.
-            SDK.GetInstence().ShowADVideo(() => { action?.Invoke(true); }, () => { action?.Invoke(false); });
+            switch (type)
+            {
+                case Type.MEDIATIONS: { Ad.ShowMediations(); break; }
+                case Type.PROMOTION: { if (state == State.ENABLE) Ad.ShowPromotion(action); break; }
+                case Type.SQUARE: { Show(type, 0, 0); break; }
+                case Type.BANNER: { if (state == State.ENABLE) Ad.ShowBanner(action); break; }
+                case Type.INTERSTITIAL: { if (state == State.ENABLE) Ad.ShowInterstitial(action, proccess); break; }
+                case Type.INCENTIVIZED: { Ad.ShowIncentivized(action, proccess); break; }
+                case Type.VIDEO:
+                    {
+                        // action receives true from the first SDK callback and false from the second.
+                        SDK.GetInstence().ShowADVideo(() => { counters.lastRewardedVideoTime = Time.unscaledTime; action?.Invoke(true); }, () => { action?.Invoke(false); });
+                        break;
+                    }
+            }
         }
         /// <summary>
         /// Only SQUARE is handled, and only while ads are enabled. Other types do nothing.

@@ -44,8 +44,8 @@ namespace QuaroRio.Platform {
 		}
 
 		/// <summary>
-		/// Uses automatic sign-in, so once a first attempt has happened this does nothing and the
-		/// callback is not invoked.
+		/// Uses automatic sign-in, so once a first attempt has happened this reports only while the
+		/// user is signed in.
 		/// </summary>
 		public static void UpdateLeaderboard(int index, long value, Action<bool> action = null) {
 			Connect(true, delegate(bool state) {
@@ -99,13 +99,13 @@ namespace QuaroRio.Platform {
 
 		/// <summary>
 		/// With automatic true, only the first call ever reaches sign-in; later automatic calls
-		/// report false without trying, so background score and achievement reports skip silently
-		/// after that.
+		/// do not try again and report whether the user is signed in, so background score and
+		/// achievement reports skip silently while signed out.
 		/// </summary>
 		public static void Connect(bool automatic, Action<bool> action = null) {
 			if(automatic == true && connections == true) {
 				if(action != null) {
-					action(false);
+					action(State());
 				}
 			}else{
 				// Set before authentication finishes, so a failed or cancelled first sign-in still

@@ -34,7 +34,7 @@ namespace QuaroRio.Platform {
 
 		public static void OnSuccess(State state, Service service) {
 			if (actions.picture != null) {
-				actions.picture (State.SUCCESS, service);
+				actions.picture (state, service);
 				actions.picture = null;
 			}
 		}

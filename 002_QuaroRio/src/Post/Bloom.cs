@@ -12,7 +12,7 @@ namespace QuaroRio.Post {
 		[Header("Post processing settings")]
 		[Range(0f, 50f)]
 		public float intensity;
-		[Range(0f, 50f)]
+		[Range(0f, 0.99f)]
 		public float threshhold;
 		[Range(0f, 50f)]
 		public float blur;
@@ -32,6 +32,12 @@ namespace QuaroRio.Post {
 			this.renderTexture1.hideFlags = HideFlags.DontSave;
 			this.renderTexture2.hideFlags = HideFlags.DontSave;
 			this.material = new Material( Shader.Find ("QuaroRio/PostProcessing/Bloom"));
+		}
+
+		protected void OnDestroy() {
+			DestroyImmediate(this.renderTexture1);
+			DestroyImmediate(this.renderTexture2);
+			DestroyImmediate(this.material);
 		}
 
 		protected void OnRenderImage(RenderTexture source, RenderTexture destination)

@@ -19,6 +19,10 @@ namespace QuaroRio.Post {
 			this.material = new Material( Shader.Find ("QuaroRio/PostProcessing/Blur"));
 		}
 
+		protected void OnDestroy() {
+			DestroyImmediate(this.material);
+		}
+
 		protected void OnRenderImage(RenderTexture source, RenderTexture destination)
 		{
 			// A radius of 0 copies the image unchanged, whatever the step values are.

@@ -16,6 +16,10 @@ namespace QuaroRio.Post {
 			this.material = new Material( Shader.Find ("QuaroRio/PostProcessing/Grayscale"));
 		}
 
+		protected void OnDestroy() {
+			DestroyImmediate(this.material);
+		}
+
 		protected void OnRenderImage(RenderTexture source, RenderTexture destination)
 		{
 			// Zero intensity skips the shader and copies the frame.
