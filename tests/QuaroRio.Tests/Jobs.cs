@@ -34,7 +34,8 @@ namespace QuaroRio.Tests
         [Fact]
         public void Run_DragTurnsBounceFallScoreAndBoostBreaksThePlate()
         {
-            using var p = new Play();
+            // Level 3 has ten plates: the streak and the plate it breaks come before the finish.
+            using var p = new Play(("values.level", 2));
             p.Session.Execute("drag 60");
             Assert.Equal(300, p.C.environment.parent.transform.localEulerAngles.y, 1);
 
