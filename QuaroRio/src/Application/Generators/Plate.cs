@@ -39,7 +39,7 @@ namespace QuaroRio.Application.Generators
         public PlatePosition currentPosition;
         private PlatePosition lastPostion;
         private float constructAngle;
-        private int num;
+        private int countDivisor;
 
         public int stage = 0;
         private int segementCount = 0;
@@ -171,8 +171,8 @@ namespace QuaroRio.Application.Generators
             // boostCount must be at least as long to index safely.
             levelIndex = Math.Range (level, 0, setting.beginCount.Count - 1);
             int addLevelMissing = 0;
-            // num divides every segment count; at 1 the remote counts are used as they are.
-            num = 1;
+            // countDivisor divides every segment count; at 1 the remote counts are used as they are.
+            countDivisor = 1;
 
             if (lowerDifficulty > 0) {
                 if (controller.counter.values.levelMissing >= lowerDifficulty) {
@@ -185,10 +185,10 @@ namespace QuaroRio.Application.Generators
             // m1 to m4 are cumulative plate indexes that end the begin, easy, mid and hard
             // segments. Easing lengthens begin by one step and easy by two, then takes the same
             // three back from mid and hard, so the total stays the same.
-            m1 = GetLevelSetting ().beginCount[levelIndex] / num + addLevelMissing;
-            m2 = m1 + GetLevelSetting ().easyCount[levelIndex] / num + addLevelMissing + addLevelMissing;
-            m3 = m2 + GetLevelSetting ().midCount[levelIndex] / num - addLevelMissing;
-            m4 = m3 + GetLevelSetting ().hardCount[levelIndex] / num - addLevelMissing - addLevelMissing;
+            m1 = GetLevelSetting ().beginCount[levelIndex] / countDivisor + addLevelMissing;
+            m2 = m1 + GetLevelSetting ().easyCount[levelIndex] / countDivisor + addLevelMissing + addLevelMissing;
+            m3 = m2 + GetLevelSetting ().midCount[levelIndex] / countDivisor - addLevelMissing;
+            m4 = m3 + GetLevelSetting ().hardCount[levelIndex] / countDivisor - addLevelMissing - addLevelMissing;
             // The level ends after the hard segment, so the plate count is the last boundary.
             numberPlate = m4;
         }
