@@ -47,7 +47,7 @@ namespace QuaroRio.Application.Generators
 
         int lowerDifficulty = 0;
 
-        int m1 = 0, m2 = 0, m3 = 0, m4 = 0;
+        int beginEnd = 0, easyEnd = 0, midEnd = 0, hardEnd = 0;
         [System.Serializable]
         public struct LevelSetting
         {
@@ -182,15 +182,15 @@ namespace QuaroRio.Application.Generators
                     addLevelMissing = Math.Range (controller.counter.values.levelMissing / lowerDifficulty, 0, Mathf.Min (7, GetLevelSetting ().hardCount[levelIndex]) / 3);
                 }
             }
-            // m1 to m4 are cumulative plate indexes that end the begin, easy, mid and hard
+            // beginEnd to hardEnd are cumulative plate indexes that end the begin, easy, mid and hard
             // segments. Easing lengthens begin by one step and easy by two, then takes the same
             // three back from mid and hard, so the total stays the same.
-            m1 = GetLevelSetting ().beginCount[levelIndex] / countDivisor + addLevelMissing;
-            m2 = m1 + GetLevelSetting ().easyCount[levelIndex] / countDivisor + addLevelMissing + addLevelMissing;
-            m3 = m2 + GetLevelSetting ().midCount[levelIndex] / countDivisor - addLevelMissing;
-            m4 = m3 + GetLevelSetting ().hardCount[levelIndex] / countDivisor - addLevelMissing - addLevelMissing;
+            beginEnd = GetLevelSetting ().beginCount[levelIndex] / countDivisor + addLevelMissing;
+            easyEnd = beginEnd + GetLevelSetting ().easyCount[levelIndex] / countDivisor + addLevelMissing + addLevelMissing;
+            midEnd = easyEnd + GetLevelSetting ().midCount[levelIndex] / countDivisor - addLevelMissing;
+            hardEnd = midEnd + GetLevelSetting ().hardCount[levelIndex] / countDivisor - addLevelMissing - addLevelMissing;
             // The level ends after the hard segment, so the plate count is the last boundary.
-            numberPlate = m4;
+            numberPlate = hardEnd;
         }
 
         public override void Reset () {
@@ -351,7 +351,7 @@ namespace QuaroRio.Application.Generators
                     // goes either way by 20 to 59 degrees.
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (20, 60);
                 }
-            } else if (k < m1) {
+            } else if (k < beginEnd) {
                 if (type >= 0) {
                     obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
@@ -361,7 +361,7 @@ namespace QuaroRio.Application.Generators
                     obj = this.levelIndex < 4 ? (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (2).Create () : (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetRandomPool (1).Create ();
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (20, 60);
                 }
-            } else if (k < m2) {
+            } else if (k < easyEnd) {
                 if (type >= 0) {
                     obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
@@ -369,7 +369,7 @@ namespace QuaroRio.Application.Generators
                     obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateEasy.GetRandomPool (0).Create ();
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (60, 80);
                 }
-            } else if (k < m3) {
+            } else if (k < midEnd) {
                 if (type >= 0) {
                     obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
@@ -393,7 +393,7 @@ namespace QuaroRio.Application.Generators
                             break;
                     }
                  }
-            } else if (k < m4) {
+            } else if (k < hardEnd) {
                 if (type >= 0) {
                     obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
