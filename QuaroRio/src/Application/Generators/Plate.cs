@@ -325,77 +325,77 @@ namespace QuaroRio.Application.Generators
         }
 
         Entities.Plate CreatePlateOld () {
-            int k = index;
-            Entities.Plate obj = null;
+            int plateIndex = index;
+            Entities.Plate plate = null;
             // The boost entry is picked by level, not by plate, so one level uses a single boost
             // type and angle for every plate that uses it.
-            string levelBoost = this.GetLevelSetting ().boostCount[this.levelIndex];
+            string boost = this.GetLevelSetting ().boostCount[this.levelIndex];
             int type = -1;
             float angleBoost = 0;
-            if (!string.IsNullOrEmpty (levelBoost)) {
-                string[] o = levelBoost.TrimSplit ('|');
-                type = o[0].ToInt ();
-                angleBoost = o[1].ToFloat ();
+            if (!string.IsNullOrEmpty (boost)) {
+                string[] boostParts = boost.TrimSplit ('|');
+                type = boostParts[0].ToInt ();
+                angleBoost = boostParts[1].ToFloat ();
             }
 
-            if (k == 0) {
+            if (plateIndex == 0) {
                 if (firstPlatform) {
                     // The first plate of a run faces either side at random; later level starts
                     // only turn by a random offset.
                     constructAngle = Math.Probably (50) ? 90 : -90;
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (1).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (1).Create ();
                     firstPlatform = false;
                 } else {
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateFinish.GetRandomPool (0).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateFinish.GetRandomPool (0).Create ();
                     // Sign of a value in -5..4 gives -1 or +1 (zero counts as +1), so the turn
                     // goes either way by 20 to 59 degrees.
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (20, 60);
                 }
-            } else if (k < beginEnd) {
+            } else if (plateIndex < beginEnd) {
                 if (type >= 0) {
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
                 } else {
                     // The first four levels always use begin pool 2; later levels draw a random
                     // begin pool from 1 upward.
-                    obj = this.levelIndex < 4 ? (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (2).Create () : (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetRandomPool (1).Create ();
+                    plate = this.levelIndex < 4 ? (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (2).Create () : (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetRandomPool (1).Create ();
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (20, 60);
                 }
-            } else if (k < easyEnd) {
+            } else if (plateIndex < easyEnd) {
                 if (type >= 0) {
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
                 } else {
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateEasy.GetRandomPool (0).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateEasy.GetRandomPool (0).Create ();
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (60, 80);
                 }
-            } else if (k < midEnd) {
+            } else if (plateIndex < midEnd) {
                 if (type >= 0) {
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
                 } else {
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (80, 120);
 
                     // Plates at index 9 and 10 get fixed pools with animation when they fall in
                     // the mid segment.
-                    switch (k) {
+                    switch (plateIndex) {
                         case 9:
-                            obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateMid.GetPool (0).Create ();
-                            obj.StartAnimation();
+                            plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateMid.GetPool (0).Create ();
+                            plate.StartAnimation();
                             break;
                         case 10:
-                            obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateMid.GetRandomPool (1).Create ();
-                            obj.StartAnimation();
+                            plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateMid.GetRandomPool (1).Create ();
+                            plate.StartAnimation();
                             break;
 
                         default:
-                            obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateMid.GetRandomPool (0).Create ();
+                            plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateMid.GetRandomPool (0).Create ();
                             break;
                     }
                  }
-            } else if (k < hardEnd) {
+            } else if (plateIndex < hardEnd) {
                 if (type >= 0) {
-                    obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
+                    plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateBegin.GetPool (type).Create ();
                     constructAngle += angleBoost;
                 } else {
                     constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (90, 180);
@@ -405,36 +405,36 @@ namespace QuaroRio.Application.Generators
                     if (Parameters.GetInt ("add_plate_hard", 0) == 1) {
                         pool = controller.environment.GetCurrentSkin ().plateHard.GetRandomPool (0);
                     }
-                    obj = (Entities.Plate) pool.Create ();
+                    plate = (Entities.Plate) pool.Create ();
                 }
             } else {
-                obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateFinish.GetRandomPool (0).Create ();
+                plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateFinish.GetRandomPool (0).Create ();
                 constructAngle += Mathf.Sign (UnityEngine.Random.Range (-5, 5)) * UnityEngine.Random.Range (90, 180);
             }
             // Falls back to an easy plate so the code below always has an object.
-            if (obj == null) {
-                obj = (Entities.Plate) controller.environment.GetCurrentSkin ().plateEasy.GetRandomPool (0).Create ();
+            if (plate == null) {
+                plate = (Entities.Plate) controller.environment.GetCurrentSkin ().plateEasy.GetRandomPool (0).Create ();
             }
 
-            obj.SetRotationY (constructAngle);
-            obj.SetIndex (index);
-            obj.passed = false;
+            plate.SetRotationY (constructAngle);
+            plate.SetIndex (index);
+            plate.passed = false;
 
             // Animation chance rises with the level: 50% for 3 to 24, 70% for 25 to 49, 90% from
             // 50.
             if (controller.counter.values.level > 2 && controller.counter.values.level < 25) {
                 if (Math.Probably (50))
-                    obj.StartAnimation();
+                    plate.StartAnimation();
             } else if (controller.counter.values.level >= 25
                        && controller.counter.values.level < 50) {
                 if (Math.Probably (70))
-                    obj.StartAnimation();
+                    plate.StartAnimation();
             } else if (controller.counter.values.level >= 50) {
                 if (Math.Probably (90))
-                    obj.StartAnimation();
+                    plate.StartAnimation();
             }
 
-            return obj;
+            return plate;
         }
 
         public override void Create () {
@@ -442,9 +442,9 @@ namespace QuaroRio.Application.Generators
                 PlatePosition pos = CreatePlatePosition ();
                 pos.position = position;
                 pos.index = index;
-                Entities.Plate obj = CreatePlateOld();
-                obj.position = pos;
-                obj.SetPosition (pos.position);
+                Entities.Plate plate = CreatePlateOld();
+                plate.position = pos;
+                plate.SetPosition (pos.position);
                 index++;
                 // After the finishing plate the next level starts 20 plate distances lower with
                 // index back at 0, leaving a gap between towers.
