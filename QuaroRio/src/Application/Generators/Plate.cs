@@ -294,8 +294,8 @@ namespace QuaroRio.Application.Generators
             // Each background texture is turned into a Sprite once per path and reused later.
             if (!cache.ContainsKey (path)) {
                 Texture2D texture = Resources.Load (path, typeof (Texture2D)) as Texture2D;
-                Sprite background = Sprite.Create (texture, new Rect (0f, 0f, texture.width, texture.height), new Vector2 (0.5f, 0.5f), 100);
-                cache.Add (path, background);
+                Sprite sprite = Sprite.Create (texture, new Rect (0f, 0f, texture.width, texture.height), new Vector2 (0.5f, 0.5f), 100);
+                cache.Add (path, sprite);
             }
             background.ChangeSprite (cache[path]);
         }
