@@ -530,7 +530,7 @@ namespace QuaroRio.Application
       return list;
     }
     
-    private System.Collections.Generic.List<int> tmpL = new System.Collections.Generic.List<int>();
+    private System.Collections.Generic.List<int> otherPlates = new System.Collections.Generic.List<int>();
     
     /// <summary>
     /// Picks a random unlocked plate other than the current one. If there is none, it returns the
@@ -538,30 +538,30 @@ namespace QuaroRio.Application
     /// </summary>
     public virtual int GetRandomPlateUnlock()
     {
-      int i = values.plateIndex;
+      int plateIndex = values.plateIndex;
       
-      tmpL.Clear();
+      otherPlates.Clear();
 
-      var tmp = GetUnlockPlateList(controller.environment.GetSkinIndex());
+      var unlockedPlates = GetUnlockPlateList(controller.environment.GetSkinIndex());
 
-      if (tmp.Count > 0)
+      if (unlockedPlates.Count > 0)
       {
-        foreach (int plates in tmp)
+        foreach (int plate in unlockedPlates)
         {
-          if (plates != values.plateIndex)
+          if (plate != values.plateIndex)
           {
-            tmpL.Add(plates);
+            otherPlates.Add(plate);
           }
         }
 
-        if (tmpL.Count > 0)
+        if (otherPlates.Count > 0)
         {
-          tmpL.Shuffle();
-          i = tmpL.Random();
+          otherPlates.Shuffle();
+          plateIndex = otherPlates.Random();
         }
       }
       
-      return i;
+      return plateIndex;
     }
 
     public virtual int GetUnlockPlateCount()
