@@ -14,7 +14,7 @@ namespace QuaroRio.Application
         public float maxRotSpeed;
 
         protected bool down;
-        protected float x;
+        protected float lastX;
 
         public virtual void UpdateGame()
         {
@@ -23,7 +23,7 @@ namespace QuaroRio.Application
             // The first frame of a press only records where it started.
             if (down && controller.GetMouseState())
             {
-                var angle = (x - position.x) * rotateSpeed;
+                var angle = (lastX - position.x) * rotateSpeed;
 
                 if (angle > maxRotSpeed)
                     angle = maxRotSpeed;
@@ -35,7 +35,7 @@ namespace QuaroRio.Application
             }
 
             down = controller.GetMouseState();
-            x = position.x;
+            lastX = position.x;
         }
 
         /// <summary>
