@@ -119,7 +119,7 @@ namespace QuaroRio.Application
         structure.balls = new Structure.Balls();
       }
       
-      String th = Firebase.Parameters.GetString(Settings.GetSongConfig(), string.Empty);
+      String songConfig = Firebase.Parameters.GetString(Settings.GetSongConfig(), string.Empty);
       SongList songList = Json.Get<SongList>("structure.songs");
       List<Item> songs = new List<Item>();
 
