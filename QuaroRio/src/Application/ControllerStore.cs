@@ -598,11 +598,11 @@ namespace QuaroRio.Application
       // result even if no item has it.
       indexesState.Add(0);
 
-      foreach (Item[][] t in GetTypes())
+      foreach (Item[][] type in GetTypes())
       {
-        foreach (Item[] type in t)
+        foreach (Item[] items in type)
         {
-          foreach (Item item in type)
+          foreach (Item item in items)
           {
             if (item.category == category)
             {
