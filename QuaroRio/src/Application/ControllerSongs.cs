@@ -138,8 +138,7 @@ namespace QuaroRio.Application
         public virtual void Play() {
             try {
                 audioSource.loop = true;
-                var defaultVolume = audioSource.volume;
-                Audio.Music.Fade(audioSource, 2f, defaultVolume, 0.7f, delegate (AudioSource a) {
+                Audio.Music.Fade(audioSource, 2f, audioSource.volume, 0.7f, delegate (AudioSource a) {
                 });
             } catch (System.Exception e) {
                 Debug.LogException(e, this);
@@ -159,8 +158,7 @@ namespace QuaroRio.Application
 
         public virtual void Pause() {
             try {
-                var defaultVolume = audioSource.volume;
-                Audio.Music.Fade(audioSource, 2f, defaultVolume, 0.25f, delegate (AudioSource a) {
+                Audio.Music.Fade(audioSource, 2f, audioSource.volume, 0.25f, delegate (AudioSource a) {
                 });
             } catch (System.Exception e) {
                 Debug.LogException(e, this);
@@ -169,8 +167,7 @@ namespace QuaroRio.Application
 
         public virtual void Resume() {
             try {
-                var defaultVolume = audioSource.volume;
-                Audio.Music.Fade(audioSource, 2f, defaultVolume, 0.7, delegate (AudioSource a) {
+                Audio.Music.Fade(audioSource, 2f, audioSource.volume, 0.7, delegate (AudioSource a) {
                 });
             } catch (System.Exception e) {
                 Debug.LogException(e, this);
