@@ -33,7 +33,7 @@ namespace QuaroRio.Application
         /// emission colour and effect colour.
         /// </summary>
         [HideInInspector]
-        private string[] data = new string[] {
+        private string[] defaultSchemes = new string[] {
             "0,0,ff7e00,ff4100|0,1,fc4e54,82ab06|0,2,9a9a9a,97c000|0,3,fd6c52,466e1e|0,4,fdb656,ffe0d8|0,5,9954fb,fcdd1f|0,6,7254fb,fead02|0,7,7254fb,e37b65|0,8,fd6c52,f0c783|0,9,9a9a9a,ff4100|0,10,ff7e00,ffde9a|0,11,9a9a9a,f52346|0,12,fc5121,fddaa6|0,13,7254fb,f9f1b6|0,14,9a9a9a,fde458|0,15,9a9a9a,fde458|0,16,fd6c52,fdf5e5|0,17,dd5e48,fdf5e5|0,18,9a9a9a,f14b01|0,19,fdb656,d41a3a|0,20,7254fb,eedca3|0,21,fc5121,f0f0d1|0,22,9954fb,c6e252|0,23,9a9a9a,ef9f3a|0,24,9a9a9a,d19745|0,25,9a9a9a,f4aa26|0,26,fc5121,fed26e|0,27,ff6b10,fed26e|0,28,ff7e00,cae3a8|0,29,9a9a9a,f94702",
             "0,0,ff7e00,435b0d|0,1,009eff,4b7e1a|0,2,ff0002,68821d|0,3,cf1e00,f3b169|0,4,ff7e00,7d4025|0,5,7254fb,ede5cc|0,6,7254fb,7d9a2a|0,7,fdb656,9aa350|0,8,cf1e00,cdb051|0,9,ffa729,71371e|0,10,9a9a9a,41170f|0,11,ff680e,e28a96|0,12,7254fb,371701|0,13,fc5121,e0cc9a|0,14,7254fb,e2cdbc|0,15,fdb656,edbb69|0,16,fc5121,461e00|0,17,9a9a9a,915e27|0,18,ffa729,391701|0,19,fd6c52,592b11|0,20,ffa729,f0c796|0,21,ff4a06,5a8322|0,22,ff5106,ab582f|0,23,fdb656,8f2219|0,24,ff5307,e2c0bf|0,25,ffa729,6c1a12|0,26,ff6b10,dee5e4|0,27,9a9a9a,d3c39d|0,28,fdb656,f8e0bb|0,29,fd6c52,9f2b20",
             "0,0,ff7e00,b11b45|0,1,9954fb,be8499|0,2,fd6c52,d67a38|0,3,9a9a9a,dfc694|0,4,ff7e00,cde5ab|0,5,7254fb,f6620a|0,6,9a9a9a,75c73a|0,7,fdb656,79c448|0,8,fd6c52,b5de9c|0,9,7254fb,fdd250"};
@@ -56,19 +56,19 @@ namespace QuaroRio.Application
 
         /// <summary>
         /// Rebuilds schemeColors for skins 0 to 2 from remote settings keys "skin_0" to "skin_2",
-        /// falling back to the built-in string for each. skinSchemes and data must hold at least
+        /// falling back to the built-in string for each. skinSchemes and defaultSchemes must hold at least
         /// three entries.
         /// </summary>
         public void ReloadIndex()
         {
             for (int i = 0; i < 3; i++)
             {
-                var value = Parameters.GetString("skin_" + i, data[i]);
+                var value = Parameters.GetString("skin_" + i, defaultSchemes[i]);
 
                 // Without the "use_skin_config" flag the remote value is dropped and only the
                 // built-in schemes are used.
                 if (Storage.GetBool("use_skin_config") == false)
-                    value = data[i];
+                    value = defaultSchemes[i];
 
                 // Each '|' part becomes one scheme, so the scheme count follows the string and can
                 // differ between skins.
