@@ -31,9 +31,9 @@ namespace QuaroRio.Application
                     break;
             }
 
-            foreach (Transform j in transform)
+            foreach (Transform child in transform)
             {
-                j.GetComponent<QuaroRio.Application.Generators.Components>().active = true;
+                child.GetComponent<QuaroRio.Application.Generators.Components>().active = true;
             }
         }
 
@@ -53,9 +53,9 @@ namespace QuaroRio.Application
         /// </summary>
         public virtual void OnLose()
         {
-            foreach (Transform j in transform)
+            foreach (Transform child in transform)
             {
-                j.GetComponent<QuaroRio.Application.Generators.Components>().active = false;
+                child.GetComponent<QuaroRio.Application.Generators.Components>().active = false;
             }
         }
 
@@ -88,9 +88,9 @@ namespace QuaroRio.Application
 
         public virtual void Reset()
         {
-            foreach (Transform j in transform)
+            foreach (Transform child in transform)
             {
-                j.GetComponent<QuaroRio.Application.Generators.Components>().Reset();
+                child.GetComponent<QuaroRio.Application.Generators.Components>().Reset();
             }
         }
 
