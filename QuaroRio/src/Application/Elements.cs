@@ -21,7 +21,7 @@ namespace QuaroRio.Application
         {
             // Walks every skin, not only the active one, so pooled objects of a skin shown earlier
             // are also cleared.
-            foreach (var i in skinPool) i.Clear();
+            foreach (var skin in skinPool) skin.Clear();
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace QuaroRio.Application
         /// </summary>
         public virtual void Pause()
         {
-            foreach (var i in skinPool) i.Pause();
+            foreach (var skin in skinPool) skin.Pause();
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace QuaroRio.Application
         /// </summary>
         public virtual void Resume()
         {
-            foreach (var i in skinPool) i.Resume();
+            foreach (var skin in skinPool) skin.Resume();
         }
 
         /// <summary>
@@ -121,8 +121,8 @@ namespace QuaroRio.Application
             /// </summary>
             public virtual void Clear()
             {
-                foreach (var i in decorations)
-                    i.Clear();
+                foreach (var pool in decorations)
+                    pool.Clear();
             }
 
             /// <summary>
@@ -130,8 +130,8 @@ namespace QuaroRio.Application
             /// </summary>
             public virtual void Resume()
             {
-                foreach (var i in decorations)
-                    i.Resume();
+                foreach (var pool in decorations)
+                    pool.Resume();
             }
 
             /// <summary>
@@ -139,8 +139,8 @@ namespace QuaroRio.Application
             /// </summary>
             public virtual void Pause()
             {
-                foreach (var i in decorations)
-                    i.Pause();
+                foreach (var pool in decorations)
+                    pool.Pause();
             }
 
             /// <summary>
@@ -195,8 +195,8 @@ namespace QuaroRio.Application
             /// </summary>
             public virtual void Clear()
             {
-                foreach (var i in decorations)
-                    i.Clear();
+                foreach (var pool in decorations)
+                    pool.Clear();
             }
 
             /// <summary>
@@ -204,8 +204,8 @@ namespace QuaroRio.Application
             /// </summary>
             public virtual void Resume()
             {
-                foreach (var i in decorations)
-                    i.Resume();
+                foreach (var pool in decorations)
+                    pool.Resume();
             }
 
             /// <summary>
@@ -213,8 +213,8 @@ namespace QuaroRio.Application
             /// </summary>
             public virtual void Pause()
             {
-                foreach (var i in decorations)
-                    i.Pause();
+                foreach (var pool in decorations)
+                    pool.Pause();
             }
 
             /// <summary>
