@@ -17,10 +17,10 @@ namespace QuaroRio.Application.Entities
 			// Cache tất cả Arch trong entity
 			foreach (Transform item in transform)
 			{
-				Arch a = item.GetComponent<Arch>();
-				if (a)
+				Arch arch = item.GetComponent<Arch>();
+				if (arch)
 				{
-					archList.Add(a);
+					archList.Add(arch);
 				}
 			}
 		}
