@@ -191,15 +191,15 @@ namespace QuaroRio.Application.Entities
 				{
 					item.brokeIndex = 0;
 				}
-				var targetObject = (ArchBroken)controller.environment.GetCurrentSkin().archBrokenPool.GetPool(item.brokeIndex).Create();
+				var brokenArch = (ArchBroken)controller.environment.GetCurrentSkin().archBrokenPool.GetPool(item.brokeIndex).Create();
 				// Adds the environment's rotation because the piece is detached and no longer
 				// inherits it.
-				Node_Rotation.SetRotation(targetObject, Node_Rotation.GetRotation(item) + Node_Rotation.GetRotation(controller.environment.parent));
-				Node_Position.SetPositionY(targetObject, Node_Position.GetPositionY(this));
+				Node_Rotation.SetRotation(brokenArch, Node_Rotation.GetRotation(item) + Node_Rotation.GetRotation(controller.environment.parent));
+				Node_Position.SetPositionY(brokenArch, Node_Position.GetPositionY(this));
 				// Unparented so the pieces keep falling after the plate is returned to the pool.
-				Node_Misc.SetParent(targetObject, null, false);
-				targetObject.SetTexture(item.meshRenderer.material.mainTexture);
-				targetObject.OnBroken();
+				Node_Misc.SetParent(brokenArch, null, false);
+				brokenArch.SetTexture(item.meshRenderer.material.mainTexture);
+				brokenArch.OnBroken();
 			}
 
 			CharacterDecoration3 decoration3 = (CharacterDecoration3)controller.environment.GetCurrentSkin().characterDecoration3.Create();
