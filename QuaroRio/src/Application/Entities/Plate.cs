@@ -236,10 +236,9 @@ namespace QuaroRio.Application.Entities
 				speed += Time.deltaTime * Physics.gravity.y * 2;
 				foreach (var item in archObjects)
 				{
-					var component = item as Component;
-					Vector3 nextPosition = -component.transform.forward * Time.deltaTime * 50f;
-					component.transform.position += new Vector3(nextPosition.x, speed * Time.deltaTime, nextPosition.z);
-					component.transform.Rotate(90f * Time.deltaTime, 0f, 20f * Time.deltaTime);
+					Vector3 nextPosition = -item.transform.forward * Time.deltaTime * 50f;
+					item.transform.position += new Vector3(nextPosition.x, speed * Time.deltaTime, nextPosition.z);
+					item.transform.Rotate(90f * Time.deltaTime, 0f, 20f * Time.deltaTime);
 				}
 				yield return null;
 			}
