@@ -350,7 +350,7 @@ namespace QuaroRio.Application.Entities
 
                       if (QuaroRio.Platform.Firebase.Parameters.GetInt("popup_unlock_fs") == 1)
                         Ad.OnFinish(
-                          (bool a) =>
+                          (bool state) =>
                             controller.Resume(),
                           (bool state) =>
                           {
@@ -490,17 +490,17 @@ namespace QuaroRio.Application.Entities
       if (plate)
       {
         // Random half-turn either way so the replacement plate's gap is not where the run ended.
-        float r = Math.Probably(50) ? 90 : -90;
-        var _plate = (Plate) controller.environment.GetCurrentSkin().plateBegin.GetPool(1).Create();
+        float rotationY = Math.Probably(50) ? 90 : -90;
+        var newPlate = (Plate) controller.environment.GetCurrentSkin().plateBegin.GetPool(1).Create();
         
-        _plate.UpdateTexture(plate);
+        newPlate.UpdateTexture(plate);
         
-        _plate.SetRotationY(r);
-        _plate.SetPositionY(plate.GetPositionY());
-        _plate.position = plate.position;
+        newPlate.SetRotationY(rotationY);
+        newPlate.SetPositionY(plate.GetPositionY());
+        newPlate.position = plate.position;
         
         plate.Destroy(true);
-        plate = _plate;
+        plate = newPlate;
         
         
         this.SetPosition(0, plate.GetPositionY()+5, -7);
