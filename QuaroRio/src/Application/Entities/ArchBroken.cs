@@ -25,17 +25,17 @@ namespace QuaroRio.Application.Entities {
 
 		public void OnBroken () {
 			if (particleSystem) {				
-				Vector3 v = Physics.gravity;
+				Vector3 gravity = Physics.gravity;
 				// This scales particle gravity to match the physics gravity: with
 				// Physics.gravity.y at -19.6 the multiplier is 0.5. A zero y gives an infinite
 				// value.
-				float gravityMultiplier = -9.8f / v.y;
+				float gravityMultiplier = -9.8f / gravity.y;
 				ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem> ();
 				// The loop starts at 1 to skip the root, which comes first in the array, and reads
 				// particleGravityValue[i + 1], where OnStart stored that system.
 				for (int i = 1; i < particleSystems.Length; i++) {					
-					ParticleSystem.MainModule main1 = particleSystems[i].main;
-					main1.gravityModifier = new ParticleSystem.MinMaxCurve {
+					ParticleSystem.MainModule childMain = particleSystems[i].main;
+					childMain.gravityModifier = new ParticleSystem.MinMaxCurve {
 						constant = particleGravityValue[i + 1].constant * gravityMultiplier,
 						constantMin = particleGravityValue[i + 1].constantMin * gravityMultiplier,
 						constantMax = particleGravityValue[i + 1].constantMax * gravityMultiplier
