@@ -7,14 +7,14 @@ namespace QuaroRio.Application.Entities
   {
     public ParticleSystem particleSystem;
     public ParticleSystem particleSystem2;
-    private ParticleSystem.MinMaxCurve minMaxCurve;
+    private ParticleSystem.MinMaxCurve gravityModifier;
 
     protected override void OnStart()
     {
       base.OnStart();
 
       // The prefab's gravity modifier is read once on start, before any changes to it.
-      minMaxCurve = particleSystem2.main.gravityModifier;
+      gravityModifier = particleSystem2.main.gravityModifier;
     }
 
     protected override void OnCreate()
@@ -31,13 +31,13 @@ namespace QuaroRio.Application.Entities
     {
       if (particleSystem)
       {
-        Color particleSystemScheme = controller.environment.GetScheme().effect;
+        Color effectColor = controller.environment.GetScheme().effect;
 
         var main = particleSystem.main;
-        main.startColor = particleSystemScheme;
+        main.startColor = effectColor;
 
         main = particleSystem2.main;
-        main.startColor = particleSystemScheme;
+        main.startColor = effectColor;
 
         particleSystem.Play();
       }
