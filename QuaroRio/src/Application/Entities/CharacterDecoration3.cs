@@ -11,12 +11,12 @@ namespace QuaroRio.Application.Entities
 
     public ParticleSystem drop;
 
-    private ParticleSystem.MinMaxCurve minMaxCurve;
+    private ParticleSystem.MinMaxCurve dropGravityModifier;
 
     protected override void OnStart()
     {
       base.OnStart();
-      minMaxCurve = drop.main.gravityModifier;
+      dropGravityModifier = drop.main.gravityModifier;
     }
 
     protected override void OnCreate()
@@ -40,9 +40,9 @@ namespace QuaroRio.Application.Entities
     public void OnBroken()
     {
       ParticleSystem.MainModule main = splash.main;
-      Environment.Scheme value = controller.environment.GetScheme();
+      Environment.Scheme scheme = controller.environment.GetScheme();
       
-      main.startColor = value.effect;
+      main.startColor = scheme.effect;
       
       main = drop.main;
       main.startColor = controller.environment.GetScheme().effect;
@@ -52,8 +52,8 @@ namespace QuaroRio.Application.Entities
       // multiplier is 9.8/140 = 0.07. A y of zero would divide by zero.
       float multiplier = -9.8f / gravity.y;
       // Built from the modifier saved on start, so repeated calls do not compound the scaling.
-      main.gravityModifier = new ParticleSystem.MinMaxCurve(minMaxCurve.constantMin * multiplier,
-        minMaxCurve.constantMax * multiplier);
+      main.gravityModifier = new ParticleSystem.MinMaxCurve(dropGravityModifier.constantMin * multiplier,
+        dropGravityModifier.constantMax * multiplier);
 	    
       drop.Play();
     }
