@@ -25,14 +25,14 @@ namespace QuaroRio.Application.Entities
     {
       controller.environment.GetScheme();
       // Min and max are the same scheme color, so the gradient yields one solid start color.
-      ParticleSystem.MinMaxGradient value = new ParticleSystem.MinMaxGradient();
+      ParticleSystem.MinMaxGradient startColor = new ParticleSystem.MinMaxGradient();
 
       var schemeCurrent = controller.environment.GetScheme();
-      value.colorMin = schemeCurrent.effect;
-      value.colorMax = controller.environment.GetScheme().effect;
+      startColor.colorMin = schemeCurrent.effect;
+      startColor.colorMax = controller.environment.GetScheme().effect;
 
       var main = particleSystem.main;
-      main.startColor = value;
+      main.startColor = startColor;
 
       particleSystem.Play();
     }
