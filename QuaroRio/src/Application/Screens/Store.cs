@@ -248,10 +248,10 @@ namespace QuaroRio.Application.Screens
                     row.OnUpdateData();
                 }
                 
-                DisplayStoreSeparator rowx = item.GetComponent<DisplayStoreSeparator>();
-                if (rowx)
+                DisplayStoreSeparator separator = item.GetComponent<DisplayStoreSeparator>();
+                if (separator)
                 {
-                    rowx.OnUpdateData();
+                    separator.OnUpdateData();
                 }
             }
         }
