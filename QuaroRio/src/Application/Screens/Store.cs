@@ -262,7 +262,7 @@ namespace QuaroRio.Application.Screens
         /// </summary>
         public int GetSelectIndex(int tabId)
         {
-            int[] tabIndex =
+            int[] selectedIndex =
             {
                 controller.environment.index.ball,
                 controller.environment.index.skin,
@@ -273,7 +273,7 @@ namespace QuaroRio.Application.Screens
             {
                 foreach (var item in dataItem[tabId].items[i].items)
                 {
-                    if (item.index == tabIndex[tabId])
+                    if (item.index == selectedIndex[tabId])
                     {
                         return i;
                     }
@@ -287,7 +287,7 @@ namespace QuaroRio.Application.Screens
         /// </summary>
         public Item GetSelectItem(int tabId)
         {
-            int[] tabIndex =
+            int[] selectedIndex =
             {
                 controller.environment.index.ball,
                 controller.environment.index.skin,
@@ -298,7 +298,7 @@ namespace QuaroRio.Application.Screens
             {
                 foreach (var item in dataItem[tabId].items[i].items)
                 {
-                    if (item.index == tabIndex[tabId])
+                    if (item.index == selectedIndex[tabId])
                     {
                         return item;
                     }
