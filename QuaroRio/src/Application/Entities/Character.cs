@@ -66,7 +66,7 @@ namespace QuaroRio.Application.Entities
       startDrag,
       finalDrag;
 
-    bool useGravity, spawnPaint;
+    bool jumpPending, spawnPaint;
 
     Plate plate;
 
@@ -248,7 +248,7 @@ namespace QuaroRio.Application.Entities
           if (IsBoost())
           {
             SpawnPaint(collision.gameObject.GetComponent<Arch>());
-            useGravity = true;
+            jumpPending = true;
           }
           else
           {
@@ -273,7 +273,7 @@ namespace QuaroRio.Application.Entities
 
           // Paint is spawned before this check, but SpawnPaint repeats the GAME check itself.
           if (controller.state != Controller.State.GAME) return;
-          useGravity = true;
+          jumpPending = true;
 
           break;
         case "Finish":
@@ -283,7 +283,7 @@ namespace QuaroRio.Application.Entities
           
           plate.BreakOut();
           
-          useGravity = true;
+          jumpPending = true;
           
           // Index 0 keeps the same stage and only refreshes the progress UI; any other finish
           // plate starts a stage switch handled below.
@@ -414,7 +414,7 @@ namespace QuaroRio.Application.Entities
     {
       gameOver = false;
       begin = true;
-      useGravity = false;
+      jumpPending = false;
 
       passCount = 0;
       this.SetPosition(0, 5, -7);
@@ -728,9 +728,9 @@ namespace QuaroRio.Application.Entities
 
       // Collision handlers only set flags; the bounce and stage UI run here after the physics step
       // of that frame.
-      if (useGravity)
+      if (jumpPending)
       {
-        useGravity = false;
+        jumpPending = false;
         Jump();
       }
 
