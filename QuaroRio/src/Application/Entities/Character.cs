@@ -102,10 +102,10 @@ namespace QuaroRio.Application.Entities
     /// </summary>
     string GetPerfectMessage()
     {
-      var temp = perfectString[0];
+      var message = perfectString[0];
       perfectString.RemoveAt(0);
-      perfectString.Add(temp); 
-      return temp;
+      perfectString.Add(message); 
+      return message;
     }
 
     public void OnScore()
