@@ -28,10 +28,10 @@ namespace QuaroRio.Application.Misc
         [HeaderAttribute("DisplayPromotionElement settings")]
         public int index;
         /// <summary>
-        /// p holds the previous state, so OnComplete can tell a fresh claim (coming from CURRENT)
+        /// previousState lets OnComplete tell a fresh claim (coming from CURRENT)
         /// apart from a tile that was built as already complete.
         /// </summary>
-        protected State p = State.NONE;
+        protected State previousState = State.NONE;
         protected State state = State.NONE;
 
         public enum State
@@ -248,7 +248,7 @@ namespace QuaroRio.Application.Misc
                     break;
             }
 
-            if (p is State.CURRENT)
+            if (previousState is State.CURRENT)
             {
                 controller.screens.promotion.OnComplete();
             }
@@ -285,11 +285,11 @@ namespace QuaroRio.Application.Misc
 
         protected virtual void ChangeState(State state)
         {
-            // Cleanup runs before the state fields change. Then p takes the old state so the
-            // handlers can read it.
+            // Cleanup runs before the state fields change. Then previousState takes the old state
+            // so the handlers can read it.
             OnStateChanged();
 
-            p = this.state;
+            previousState = this.state;
             this.state = state;
 
             switch (this.state)
