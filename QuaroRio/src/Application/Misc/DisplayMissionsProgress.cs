@@ -32,30 +32,30 @@ namespace QuaroRio.Application.Misc
 
             Node_Progress.SetProgress(foreground, progress);
 
-            var start1 = controller.controllers.mission.GetCurrentMission().values.start;
+            var startValue = controller.controllers.mission.GetCurrentMission().values.start;
             // The current value is start plus current. For example, start 3 plus current 2 with
             // complete 10 fills the bar to 0.5 and counts the label from 3 up to 5.
-            var current1 = controller.controllers.mission.GetCurrentMission().values.start + controller.controllers.mission.GetCurrentMission().values.current;
-            var complete1 = controller.controllers.mission.GetCurrentMission().values.complete;
+            var currentValue = controller.controllers.mission.GetCurrentMission().values.start + controller.controllers.mission.GetCurrentMission().values.current;
+            var completeValue = controller.controllers.mission.GetCurrentMission().values.complete;
 
             // Both branches wait 0.5 s, then tween for 1 s, so the bar and the counting label move
             // in step.
             if (controller.controllers.mission.GetCurrentMission().reset == false)
             {
-                var progress1 = (double)current1 / complete1;
+                var currentProgress = (double)currentValue / completeValue;
 
                 foreground.Spawn(
                     foreground.Sequence(
                         Tweener_Delay.Delay(foreground, 0.5f),
-                        Tweener_Progress.Progress(foreground, 1f, progress1).SetEase(Ease.InOutSine)),
+                        Tweener_Progress.Progress(foreground, 1f, currentProgress).SetEase(Ease.InOutSine)),
                     foreground.Sequence(
                         Tweener_Delay.Delay(foreground, 0.5f),
                         Tweener_Misc.Finish(foreground, () =>
                         {
-                            DOTween.To((res) => 
+                            DOTween.To((value) => 
                             {
-                                text.SetData((int)res, complete1);
-                            }, start1, current1, 1).SetEase(Ease.InOutSine);
+                                text.SetData((int)value, completeValue);
+                            }, startValue, currentValue, 1).SetEase(Ease.InOutSine);
                         })
                     )
                 );
@@ -70,10 +70,10 @@ namespace QuaroRio.Application.Misc
                         Tweener_Delay.Delay(foreground, 0.5f),
                         Tweener_Misc.Finish(foreground, () =>
                         {
-                            DOTween.To((res) =>
+                            DOTween.To((value) =>
                             {
-                                text.SetData((int)res, controller.controllers.mission.GetCurrentMission().values.complete);
-                            }, start1, 0, 1).SetEase(Ease.InOutSine);
+                                text.SetData((int)value, controller.controllers.mission.GetCurrentMission().values.complete);
+                            }, startValue, 0, 1).SetEase(Ease.InOutSine);
                         })
                     )
                 );
