@@ -94,7 +94,7 @@ namespace QuaroRio.Application.Misc
             {
                 controller.Resume();
             },
-            (Popups.UnlockSkin.UnlockType)(controller.counter.IsPlateUnlock(plateIndex) ? 1 : 2));
+            controller.counter.IsPlateUnlock(plateIndex) ? Popups.UnlockSkin.UnlockType.UNLOCKED : Popups.UnlockSkin.UnlockType.NEXTSKIN);
         }
 
 
@@ -105,7 +105,7 @@ namespace QuaroRio.Application.Misc
 
             // The index is read after UpdateItem, so the stage counter sees the item before its
             // index is overwritten.
-            item.index = (int)controller.environment.index.skin;
+            item.index = controller.environment.index.skin;
 
             var skinIndex = item.index - 2002;
             var platformIndex = (controller.environment.GetScheme(controller.counter.values.plateIndex + 1).platformIndex).ToInt();
