@@ -513,9 +513,9 @@ namespace QuaroRio.Application.Misc
 								// The plate texture follows the current plate index wrapped by the
 								// skin's plate count; with plateIndex 7 and 3 plates it picks
 								// texture 1.
-								var index = controller.counter.values.plateIndex % controller.elements.skinPool[meshIndex].plates;
-								var result = "Platform/" + item.index + "/" + index;
-								Node_Misc.SetTexture(elements.plate, result);
+								var plateIndex = controller.counter.values.plateIndex % controller.elements.skinPool[meshIndex].plates;
+								var path = "Platform/" + item.index + "/" + plateIndex;
+								Node_Misc.SetTexture(elements.plate, path);
 								
 								Node_Rotation.SetRotation(elements.plate, -45, -10, 0);
 								break;
@@ -564,9 +564,9 @@ namespace QuaroRio.Application.Misc
 								var meshIndex = item.index - 2002;
 								elements.plate.GetComponent<MeshFilter>().mesh = controller.environment.GetSkinScheme(meshIndex).meshFilter.sharedMesh;
 						
-								var index = controller.counter.values.plateIndex % controller.elements.skinPool[meshIndex].plates;
-								var result = "Platform/" + item.index + "/" + index;
-								Node_Misc.SetTexture(elements.plate, result);
+								var plateIndex = controller.counter.values.plateIndex % controller.elements.skinPool[meshIndex].plates;
+								var path = "Platform/" + item.index + "/" + plateIndex;
+								Node_Misc.SetTexture(elements.plate, path);
 								Node_Rotation.SetRotation(elements.plate, -45, -60, 0);
 								elements.plate.Sequence(elements.plate.Rotate(3, -45, 60, 0), elements.plate.Rotate(3, -45, -60, 0), Tweener_Misc.Loops(elements.plate, LoopType.Restart));
 								break;
