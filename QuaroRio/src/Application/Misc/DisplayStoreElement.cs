@@ -241,7 +241,7 @@ namespace QuaroRio.Application.Misc
 		{
 			// Clears every badge first, so only the state-specific steps below decide what
 			// remains.
-			Destroy();
+			ClearBadges();
 
 			if (item.state == Item.State.SELECTED)
 			{
@@ -318,7 +318,7 @@ namespace QuaroRio.Application.Misc
 				case Item.State.LOCKED:
 				{
 					// Clears again so only the badges for the current category appear.
-					Destroy();
+					ClearBadges();
 
 					if (item.type == Item.Type.SONG)
 					{
@@ -629,7 +629,7 @@ namespace QuaroRio.Application.Misc
 		/// Removes every badge and preview except the normal, select and update ones, which
 		/// OnUpdateData handles itself.
 		/// </summary>
-		private void Destroy()
+		private void ClearBadges()
 		{
 			states.video.Destroy(true);
 			states.flag.Destroy(true);
