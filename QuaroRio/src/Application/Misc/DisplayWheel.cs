@@ -60,7 +60,7 @@ namespace QuaroRio.Application.Misc
 			// Index 7 is the highest value taken from elements, so the list needs at least eight
 			// entries.
 			var index = Math.Random(0, 7);
-			var result = -(3600 + index*45) + Math.Random(-10d, 10d);
+			var rotation = -(3600 + index*45) + Math.Random(-10d, 10d);
 			decoration1.Sequence(decoration1.RotateBy(0.05, -20), decoration1.RotateBy(0.05, 20), Tweener_Misc.Loops(decoration1, 39, LoopType.Restart), Tweener_Misc.Name(decoration1, "animation"));
 			
 			// The pointer wobble slows from 2x to 0.4x over 4 s to match the wheel slowing.
@@ -71,7 +71,7 @@ namespace QuaroRio.Application.Misc
 
 			// After the spin the won slot flashes three times before the reward is passed to the
 			// callback; a second later the wheel snaps back to 0 and elements refresh.
-			background.Sequence(background.RotateBy(4, result).SetEase(Ease.OutSine, 0, 6), Tweener_Misc.Finish(background, () =>
+			background.Sequence(background.RotateBy(4, rotation).SetEase(Ease.OutSine, 0, 6), Tweener_Misc.Finish(background, () =>
 			{
 				var element = elements[index];
 				element.Sequence(Tweener_Color.Color(element, 0.1, 1, 1, 1, 1), Tweener_Color.Color(element, 0.1, Node_Color.GetColor(element)), Tweener_Color.Color(element, 0.1, 1, 1, 1, 1),Tweener_Color.Color(element, 0.1, Node_Color.GetColor(element)), Tweener_Color.Color(element, 0.1, 1, 1, 1, 1), Tweener_Color.Color(element, 0.1, Node_Color.GetColor(element)), Tweener_Misc.Finish(element, () => { action.Invoke(element.type, element.parameter); }));
