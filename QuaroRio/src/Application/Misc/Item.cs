@@ -35,11 +35,11 @@ namespace QuaroRio.Application.Misc
 			
 			if (this.state == State.SELECTED)
 			{
-				foreach (var items in controller.controllers.store.GetTypes())
+				foreach (var categories in controller.controllers.store.GetTypes())
 				{
-					foreach (var item in items)
+					foreach (var category in categories)
 					{
-						foreach (var element in item)
+						foreach (var element in category)
 						{
 							if (element.type == type && (element.state == State.SELECTED && element != this))
 							{
