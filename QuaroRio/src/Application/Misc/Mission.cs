@@ -378,7 +378,7 @@ namespace QuaroRio.Application.Misc
                 State state = State.NORMAL;
 
                 // Random value
-                int random = Math.Random(1, 3);
+                int rolledType = Math.Random(1, 3);
 
                 // Random by type
                 trigger = true;
@@ -388,15 +388,15 @@ namespace QuaroRio.Application.Misc
                 {
                     trigger = false;
                     state = State.NORMAL;
-                    random = Math.Random(1, 3);
+                    rolledType = Math.Random(1, 3);
 
                     // Old mission checker
-                    if (Storage.GetInt(string.Format("missions.{0}.type", index - 2)) == random)
+                    if (Storage.GetInt(string.Format("missions.{0}.type", index - 2)) == rolledType)
                     {
                         trigger = true;
                     }
 
-                    if (Storage.GetInt(string.Format("missions.{0}.type", index - 1)) == random)
+                    if (Storage.GetInt(string.Format("missions.{0}.type", index - 1)) == rolledType)
                     {
                         trigger = true;
                     }
@@ -415,7 +415,7 @@ namespace QuaroRio.Application.Misc
                 complete = 0;
                 games = 0;
 
-                switch (random)
+                switch (rolledType)
                 {
                     case 1:
                     {
@@ -474,7 +474,7 @@ namespace QuaroRio.Application.Misc
                 this.state = state;
                 // The rolled value 1 to 3 maps directly onto Type GAMES, CURRENCY, SCORE, matching
                 // the enum order.
-                this.type = (Type)random;
+                this.type = (Type)rolledType;
 
                 // Values
                 this.values.complete = complete;
