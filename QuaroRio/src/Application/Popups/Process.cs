@@ -180,9 +180,9 @@ namespace QuaroRio.Application.Popups {
                             switch (Services.State()) {
                                 case (false): {
                                     Show(() => {
-                                        Services.ShowLeaderboards((a) => {
+                                        Services.ShowLeaderboards((signedIn) => {
                                             Hide(() => {
-                                                action(a);
+                                                action(signedIn);
                                             });
                                         });
                                     });
