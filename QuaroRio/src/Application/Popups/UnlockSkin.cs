@@ -112,22 +112,22 @@ namespace QuaroRio.Application.Popups
             texts.desc.SetFade(0);
             texts.desc.Sequence(texts.desc.Fade(0.6f, 1f).SetEase(Ease.OutElastic));
             // Stages left before unlock; e.g. a maximum of 10 with 7 counted gives 3.
-            int next = controller.counter.StageCountMax-controller.counter.values.stageCounter;
+            int stagesLeft = controller.counter.StageCountMax-controller.counter.values.stageCounter;
             switch (unlockType)
             {
                 case UnlockType.UNLOCKED:
                 {
                     texts.title.SetText("新皮肤");
-                    texts.desc.SetText(next+" 关 后解锁");
+                    texts.desc.SetText(stagesLeft+" 关 后解锁");
                     break;
                 }
                 case UnlockType.NEXTSKIN:
                 {
                     texts.title.SetText("解锁新皮肤");
-                    if (next == 1)
-                    texts.desc.SetText("在 "+next+" 关以后解锁");
+                    if (stagesLeft == 1)
+                    texts.desc.SetText("在 "+stagesLeft+" 关以后解锁");
                     else
-                    texts.desc.SetText("在 "+next+" 关以后解锁");
+                    texts.desc.SetText("在 "+stagesLeft+" 关以后解锁");
                     break;
                 }
                 default:
