@@ -369,7 +369,7 @@ namespace QuaroRio.Application
             controller.generator.OnLose();
 
             // Waits 0.1 seconds, hides the game screen, then offers a revive only when
-            // Platform.Internet.Status does not report ERROR.
+            // Platform.Internet.Status does not report NONE (no connection).
             Sequence(
                 this.Delay(0.1),
                 this.Finish(() =>
