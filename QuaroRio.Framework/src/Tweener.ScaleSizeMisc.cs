@@ -4,7 +4,7 @@ using UnityEngine;
 namespace QuaroRio
 {
     /// <summary>
-    /// More helpers on the node's current sequence, in the style of Tweener.2.cs: what is called
+    /// More helpers on the node's current sequence, in the style of Tweener.ColorMoveRotate.cs: what is called
     /// inside one Sequence(...) lands in one DOTween sequence, one step after another.
     /// </summary>
     public static class Tweener_Scale
