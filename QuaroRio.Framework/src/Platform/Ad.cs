@@ -628,7 +628,7 @@ namespace QuaroRio.Platform
             counters.lastInterstitialTime = -1;
             counters.lastRewardedVideoTime = -1;
 
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
             // Invokes any pending rewarded and banner callbacks as successes and clears them.
             // OnIncentivizedSuccess also stops its timers, may request a rewarded ad, resets the
@@ -865,7 +865,7 @@ namespace QuaroRio.Platform
             counters.banner++;
             actions.banner = action;
 
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
@@ -1034,28 +1034,28 @@ namespace QuaroRio.Platform
 
         static void HideBanner()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
 
         static void HideInterstitial()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
 
         static void HideIncentivized()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
 
         static void HideVideo()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
@@ -1076,18 +1076,18 @@ namespace QuaroRio.Platform
 
         static void FetchBanner()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
 
         static void FetchInterstitial()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
             // The load event is sent only for the IRON vendor.
-            if (global == QuaroRio.Settings.Vendor.IRON)
+            if (vendor == QuaroRio.Settings.Vendor.IRON)
             {
                 Tracker.AdsEvents.Send(adsEvent: AdsEvent.fullads_load);
             }
@@ -1095,7 +1095,7 @@ namespace QuaroRio.Platform
 
         static void FetchIncentivized()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
@@ -1121,7 +1121,7 @@ namespace QuaroRio.Platform
 
         static bool IsInterstitialAvailable()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
 
@@ -1134,7 +1134,7 @@ namespace QuaroRio.Platform
 
             if (incentivized == DisplaySettings.DISPLAY)
             {
-                var global = QuaroRio.Settings.GetVendor();
+                var vendor = QuaroRio.Settings.GetVendor();
 
 
             }
@@ -1149,7 +1149,7 @@ namespace QuaroRio.Platform
 
         static void DisplayBanner()
         {
-            var global = QuaroRio.Settings.GetVendor();
+            var vendor = QuaroRio.Settings.GetVendor();
 
 
         }
