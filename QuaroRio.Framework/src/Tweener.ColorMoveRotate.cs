@@ -20,28 +20,23 @@ namespace QuaroRio
 			Base.Components comps = node.GetComponents ();
 
 			if (null != comps.canvasRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Fade (c.canvasRenderer, time, fade);
+				return node.Fade (comps.canvasRenderer, time, fade);
 			}
 
 			if (null != comps.spriteRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Fade (c.spriteRenderer, time, fade);
+				return node.Fade (comps.spriteRenderer, time, fade);
 			}
 
 			if (null != comps.imageRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Fade (c.imageRenderer, time, fade);
+				return node.Fade (comps.imageRenderer, time, fade);
 			}
 
 			if (null != comps.text) {
-				Base.Components c = node.GetComponents ();
-				return node.Fade (c.text, time, fade);
+				return node.Fade (comps.text, time, fade);
 			}
 
 			if (null != comps.renderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Fade (c.renderer, time, fade);
+				return node.Fade (comps.renderer, time, fade);
 			}
 
 			return null;
@@ -86,8 +81,7 @@ namespace QuaroRio
 		public static Tween Color (this Node node, double time, string name, Color color) {
 			Base.Components comps = node.GetComponents ();
 			if (null != comps.meshRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.meshRenderer, name, time, color);
+				return node.Color (comps.meshRenderer, name, time, color);
 			}
 			return null;
 		}
@@ -100,33 +94,27 @@ namespace QuaroRio
 			Base.Components comps = node.GetComponents ();
 
 			if (null != comps.camera) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.camera, time, color);
+				return node.Color (comps.camera, time, color);
 			}
 
 			if (null != comps.spriteRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.spriteRenderer, time, color);
+				return node.Color (comps.spriteRenderer, time, color);
 			}
 
 			if (null != comps.meshRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.meshRenderer, time, color);
+				return node.Color (comps.meshRenderer, time, color);
 			}
 
 			if (null != comps.material) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.material, time, color);
+				return node.Color (comps.material, time, color);
 			}
 
 			if (null != comps.imageRenderer) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.imageRenderer, time, color);
+				return node.Color (comps.imageRenderer, time, color);
 			}
 
 			if (null != comps.text) {
-				Base.Components c = node.GetComponents ();
-				return node.Color (c.text, time, color);
+				return node.Color (comps.text, time, color);
 			}
 
 			return null;
