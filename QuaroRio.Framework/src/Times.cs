@@ -28,22 +28,22 @@ public class Times{
 	/**
  	 * Returns whether the time elapsed since the stored timestamp exceeds the given count.
  	 */
-	public static bool SecondsElapsedSince(string index, int count=1){
+	public static bool SecondsElapsedSince(string key, int count=1){
 		// Strict comparison: exactly the count elapsed still returns false. A missing key is read
 		// through Storage.GetInt, so its default decides the result.
-		return (Now() - Storage.GetInt(index)) > Seconds(count);
+		return (Now() - Storage.GetInt(key)) > Seconds(count);
 	}
-	public static bool MinutesElapsedSince(string index, int count=1){
-		return (Now() - Storage.GetInt(index)) > Minutes(count);
+	public static bool MinutesElapsedSince(string key, int count=1){
+		return (Now() - Storage.GetInt(key)) > Minutes(count);
 	}
-	public static bool HoursElapsedSince(string index, int count=1){
-		return (Now() - Storage.GetInt(index)) > Hours(count);
+	public static bool HoursElapsedSince(string key, int count=1){
+		return (Now() - Storage.GetInt(key)) > Hours(count);
 	}
-	public static bool DaysElapsedSince(string index, int count=1){
-		return (Now() - Storage.GetInt(index)) > Days(count);
+	public static bool DaysElapsedSince(string key, int count=1){
+		return (Now() - Storage.GetInt(key)) > Days(count);
 	}
-	public static bool DaysWithinSince(string index, int count=1){
-		return (Now() - Storage.GetInt(index)) < Days(count);
+	public static bool DaysWithinSince(string key, int count=1){
+		return (Now() - Storage.GetInt(key)) < Days(count);
 	}
 	public static int SecondsLeft(int value){
 		// Remainder after whole hours and minutes; e.g. 3725 seconds left gives 1 hour, 2 minutes,
