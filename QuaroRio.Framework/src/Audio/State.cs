@@ -15,9 +15,9 @@ namespace QuaroRio.Audio {
 			index = 0;
 			pitch = 1;
 		}
-		public double Update(double pitch) {
+		public double Update(double step) {
 			index = index + 1;
-			this.pitch = this.pitch + pitch;
+			this.pitch = this.pitch + step;
 			if (pause > 0) {
 				// Restarts the reset timer so only a quiet gap of pause seconds resets the pitch.
 				sequence.Kill();
@@ -27,7 +27,7 @@ namespace QuaroRio.Audio {
 			}
 			// Returns the pitch before this step. Example: pitch 1 with step 0.1 returns 1 and
 			// stores 1.1.
-			return this.pitch - pitch;
+			return this.pitch - step;
 		}
 	}
 }
