@@ -14,29 +14,29 @@ namespace QuaroRio
         /// Texture gets .jpg, audio .mp3 and video .mp4. Any other type, text included, gets no
         /// extension.
         /// </summary>
-        private string GetHashString(CachingType cachingType, string s)
+        private string GetHashString(CachingType cachingType, string key)
         {
             if (cachingType == CachingType.AUDIO)
             {
-                return s.GetHashCode().ToString() + ".mp3";
+                return key.GetHashCode().ToString() + ".mp3";
             }
             else if (cachingType == CachingType.VIDEO)
             {
-                return s.GetHashCode().ToString() + ".mp4";
+                return key.GetHashCode().ToString() + ".mp4";
             }
 
             else if (cachingType != CachingType.TEXTURE)
             {
-                return s.GetHashCode().ToString() + "";
+                return key.GetHashCode().ToString() + "";
             }
 
-            return s.GetHashCode().ToString() + ".jpg";
+            return key.GetHashCode().ToString() + ".jpg";
         }
 
         /// <summary> Main Functionality - Loads from url, cachepath, or downloads then stores in cachepath. </summary>
         public IEnumerator CoroutineLoadFromCacheOrDownload(string url, int version, CachingType cachingType, Action<float> progress, Action<WWW, string> callBack)
         {
-            bool canMove = false;
+            bool loadedFromCache = false;
             // The version is prefixed before hashing, so a new version maps to a new file. For
             // example, version 2 hashes "2" + url.
             var cachePath = Application.temporaryCachePath + "/" + GetHashString(cachingType, version + url);
@@ -46,12 +46,12 @@ namespace QuaroRio
             if (version > 0 && File.Exists(cachePath))
             {
                 progress?.Invoke(1);
-                canMove = true;
+                loadedFromCache = true;
                 // A cache hit passes a null WWW, so callers must load from the path.
                 if (callBack != null) callBack(null, cachePath);
             }
 
-            if (canMove == false)
+            if (loadedFromCache == false)
             {
                 using (var www = new WWW(url))
                 {
