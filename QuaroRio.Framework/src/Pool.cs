@@ -46,14 +46,14 @@ namespace QuaroRio
         }
         public void CreateElement()
         {
-            Node n = Instantiate(reference).GetComponent<Node>();
+            Node node = Instantiate(reference).GetComponent<Node>();
 
-            elements.Add(n);
+            elements.Add(node);
 
             // Capacity is read before the increment, so it equals the new node's slot in elements.
-            n.SetPoolIndex(parameters.capacity);
-            n.states.pool = true;
-            n.pool = this;
+            node.SetPoolIndex(parameters.capacity);
+            node.states.pool = true;
+            node.pool = this;
 
             parameters.capacity++;
         }
