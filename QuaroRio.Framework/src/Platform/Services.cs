@@ -19,7 +19,7 @@ namespace QuaroRio.Platform {
 
 		}
 
-		private static bool connections = false;
+		private static bool connectAttempted = false;
 
 		public static void ShowLeaderboard(int index) {
 			Connect(false, delegate(bool state) {
@@ -103,14 +103,14 @@ namespace QuaroRio.Platform {
 		/// achievement reports skip silently while signed out.
 		/// </summary>
 		public static void Connect(bool automatic, Action<bool> action = null) {
-			if(automatic == true && connections == true) {
+			if(automatic == true && connectAttempted == true) {
 				if(action != null) {
 					action(State());
 				}
 			}else{
 				// Set before authentication finishes, so a failed or cancelled first sign-in still
 				// blocks later automatic attempts; only a manual call (automatic false) retries.
-				connections = true;
+				connectAttempted = true;
 
 				PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().Build();
 
