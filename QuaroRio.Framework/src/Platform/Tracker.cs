@@ -73,7 +73,7 @@ namespace QuaroRio.Platform {
             /// time is added only when non-empty; a null time would throw on Length, as would null
             /// songname or unlock_type on ToLower.
             /// </summary>
-            public static void Send2(SongFireEvent evt, string songId, string songname, string unlock_type, string time = "") {
+            public static void Send(SongFireEvent evt, string songId, string songname, string unlock_type, string time = "") {
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                 parameters.Add("level", songId);
                 parameters.Add("name", songname.ToLower());
