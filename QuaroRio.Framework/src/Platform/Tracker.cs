@@ -143,9 +143,9 @@ namespace QuaroRio.Platform {
 			/// Copies the caller's pairs first and adds "progress" last, so a caller key named
 			/// "progress" makes the final Add throw.
 			/// </summary>
-			public static void Send(AdsEvent adsEvent, Dictionary <string, string> parameters2) {
+			public static void Send(AdsEvent adsEvent, Dictionary <string, string> source) {
 				Dictionary<string, string> parameters = new Dictionary<string, string>();
-				foreach (KeyValuePair<string, string> entry in parameters2)
+				foreach (KeyValuePair<string, string> entry in source)
 				{
 					// Source is already a dictionary, so this duplicate branch is not reached
 					// through this path.
@@ -293,12 +293,12 @@ namespace QuaroRio.Platform {
 					
 				// The Firebase branch builds its map but never hands it to any SDK call.
 				if (type == TrackType.FIREBASE) {
-					Dictionary < string, string > parameters2 = new Dictionary<string, string>();
+					Dictionary < string, string > unique = new Dictionary<string, string>();
 					foreach (KeyValuePair <string, string> entry in parameters)
 					{
-						if (!parameters2.ContainsKey(entry.Key))
+						if (!unique.ContainsKey(entry.Key))
 						{
-							parameters2.Add(entry.Key, entry.Value);
+							unique.Add(entry.Key, entry.Value);
 						}
 						else
 						{
@@ -309,12 +309,12 @@ namespace QuaroRio.Platform {
 					}
 
 				} else if (type == TrackType.UNITY) {
-					Dictionary < string, object> parameters2 = new Dictionary<string, object>();
+					Dictionary < string, object> unique = new Dictionary<string, object>();
 					foreach (KeyValuePair <string, string> entry in parameters)
 					{
-						if (!parameters2.ContainsKey(entry.Key))
+						if (!unique.ContainsKey(entry.Key))
 						{
-							parameters2.Add(entry.Key, entry.Value);
+							unique.Add(entry.Key, entry.Value);
 						}
 						else
 						{
@@ -328,7 +328,7 @@ namespace QuaroRio.Platform {
 					BuildUserProperties ();
 					// Unity Analytics takes object values, hence the second map with the strings
 					// copied in.
-					UnityEngine.Analytics.Analytics.CustomEvent(name, parameters2);
+					UnityEngine.Analytics.Analytics.CustomEvent(name, unique);
 				}
 			}
 		
