@@ -255,13 +255,13 @@ namespace QuaroRio.Platform {
 				}
 			}
 
-			public static void Send(FireEvent fe, string val = "") {
+			public static void Send(FireEvent fireEvent, string value = "") {
 				if (QuaroRio.Settings.GetTrackerSettings().firebase == true) {
-					Send(TrackType.FIREBASE, fe.ToString(), val);
+					Send(TrackType.FIREBASE, fireEvent.ToString(), value);
 				}
 
 				if (QuaroRio.Settings.GetTrackerSettings().unity == true) {
-					Send(TrackType.UNITY, fe.ToString(), val);
+					Send(TrackType.UNITY, fireEvent.ToString(), value);
 				}
 			}
 
