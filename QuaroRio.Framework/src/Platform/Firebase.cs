@@ -88,7 +88,7 @@ namespace QuaroRio.Platform
                 try
                 {
                     if (firebaseLoaded == false) return Convert.ToDouble(parameters[key].ToString());
-                    return (double)FirebaseRemoteConfig.GetValue(key).DoubleValue;
+                    return FirebaseRemoteConfig.GetValue(key).DoubleValue;
                 }
                 catch
                 {
