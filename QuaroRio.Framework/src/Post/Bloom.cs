@@ -49,8 +49,8 @@ namespace QuaroRio.Post {
 				// w is intensity / (1 - threshold). Intensity 2 with threshold 0.5 gives 4.
 				this.material.SetVector("_Parameter", new Vector4(0f, 0f, this.threshhold, this.intensity / (1f - this.threshhold)));
 				// One source texel in UV units: a width of 1920 gives 1/1920.
-				float offsetX = 1f / (float)source.width * 1f;
-				float offsetY = 1f / (float)source.height * 1f;
+				float offsetX = 1f / (float)source.width;
+				float offsetY = 1f / (float)source.height;
 				this.material.SetVector("_OffsetsA", new Vector4(1.5f * offsetX, 1.5f * offsetY, -1.5f * offsetX, 1.5f * offsetY));
 				this.material.SetVector("_OffsetsB", new Vector4(-1.5f * offsetX, -1.5f * offsetY, 1.5f * offsetX, -1.5f * offsetY));
 				// Pass 1 downsamples to quarter size, sampling four taps at ±1.5 texels.
